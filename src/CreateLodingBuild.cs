@@ -20,6 +20,7 @@ public class CreateLodingBuild : MonoBehaviour
 		NetMgr._SrvConn._MsgDist.AddListener("Build",RecvCreateWallBuild);
 		NetMgr._SrvConn._MsgDist.AddListener("BuildBigTree",RecvCreateBigTree);
 		NetMgr._SrvConn._MsgDist.AddListener("BuildCommonTree",RecvCreateCommonTree);
+		NetMgr._SrvConn._MsgDist.AddListener("Item",RecvCreateItem);
 		StartCreateBuildAndItem();
 	}
 	/**************

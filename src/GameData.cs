@@ -1,25 +1,6 @@
 #region Enum
 
 /// <summary>
-/// 音频类型
-/// </summary>
-public enum AudioSourceType
-{
-    None,
-    BGM,
-    Effect
-}
-
-/// <summary>
-/// 音频预制体类型
-/// </summary>
-public enum AudioPrefabsType
-{
-    None,
-    Destory
-}
-
-/// <summary>
 /// 建筑物类型
 /// </summary>
 public enum BuildingType

@@ -42,7 +42,7 @@ public class IceWandShoot : MonoBehaviour
     {
         if (Time.time - _ShootTime > _Weapon._Level2._ShootSpeed)
         {
-            BulletManager._Instance.SendNetCreateObtject(_Weapon._Level1._BulletPre, pos.position, qua);
+            BulletManager._Instance.SendNetCreateObtject(_Weapon._Level2._BulletPre, pos.position, qua);
             _ShootTime = Time.time;
             _PlayerAM.ShootAni(_Weapon._Level2._AniAttacks, _Weapon._Level2._ShootAniSpeed);
 

@@ -14,13 +14,13 @@ public class LoginScene : MonoBehaviour {
     GTextInput _RePassWordRegist;
     Controller _ShowVersionCon;
     float _Version = 0.1f;
-    private string _Host = "203.0.113.10";
-    private int _Port = 6688;
+    public string _Host = "203.0.113.10";
+    public int _Port = 6688;
     Transition _FadeInOut;//过度
     SMSceneManager _SMSceneManager;
     SMILevelProgress _LevelProgress;
 
-    bool _IsEnter3v3;
+    public bool _IsEnter3v3;
 
     void Start () {
         _SMSceneManager = SMGameEnvironment.Instance.SceneManager;

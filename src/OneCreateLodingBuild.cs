@@ -21,6 +21,7 @@ public class OneCreateLodingBuild : MonoBehaviour
 		NetMgr._SrvConn._MsgDist.AddListener("Build", RecvCreateWallBuild);
 		NetMgr._SrvConn._MsgDist.AddListener("BuildBigTree", RecvCreateBigTree);
 		NetMgr._SrvConn._MsgDist.AddListener("BuildCommonTree", RecvCreateCommonTree);
+		NetMgr._SrvConn._MsgDist.AddListener("Item", RecvCreateItem);
 		StartCreateBuildAndItem();
 	}
 	/**************

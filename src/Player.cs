@@ -753,7 +753,7 @@ public class Player : MonoBehaviour
                 index = OneBattleManager._Instance.GetListIndex(false, _Id);
                 if (index != -1)
                 {
-                    MinMapPanelManager._Instance.PlayerDeath(index, isdeath, true, OneBattleManager._Instance._FriendList, OneBattleManager._Instance._EnemyList);
+                    MinMapPanelManager._Instance.PlayerDeath(index, isdeath, false, OneBattleManager._Instance._FriendList, OneBattleManager._Instance._EnemyList);
 
                 }
             }

@@ -1,0 +1,107 @@
+// The start: the player's typed commands (one a line) and the text screen printed by `show`.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using FairyGUI;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class Commands
+{
+    readonly TextWriter _out;
+    readonly Dictionary<ETCJoystick, Vector2> _sticks = new Dictionary<ETCJoystick, Vector2>();
+    readonly List<(KeyCode key, float until)> _keys = new List<(KeyCode, float)>();
+    readonly Queue<Vector3> _drag = new Queue<Vector3>();
+    float _busyUntil;
+
+    public bool Quit;
+    /// <summary>True while a command (wait, hold, drag) is still running.</summary>
+    public bool Busy => Time.time < _busyUntil || _drag.Count > 0;
+
+    public Commands(TextWriter output) { _out = output; }
+
+    /// <summary>One frame: held sticks and keys stay pressed, a drag moves the mouse, then the engine steps.</summary>
+    public void Frame(float deltaTime)
+    {
+        foreach (var stick in _sticks.ToArray())
+            Try(() => { if (stick.Key != null) stick.Key.Drive(stick.Value.x, stick.Value.y); else _sticks.Remove(stick.Key); });
+        foreach (var k in _keys.ToArray())
+            if (Time.time >= k.until) { Engine.SetKey(k.key, false); _keys.Remove(k); }
+        if (_drag.Count > 0)
+        {
+            var p = _drag.Dequeue();
+            Engine.SetMouse(p, _drag.Count > 0);
+        }
+        Engine.Step(deltaTime);
+    }
+
+    public void Run(string line)
+    {
+        string[] a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (a.Length == 0 || a[0].StartsWith("#")) return;
+        Try(() => Execute(a, line.Trim()));
+    }
+
+    void Execute(string[] a, string line)
+    {
+        switch (a[0])
+        {
+            case "click": UIDriver.Click(a[1]); break;
+            case "type": UIDriver.Type(a[1], line.Substring(line.IndexOf(a[1]) + a[1].Length).Trim()); break;
+            case "item": UIDriver.ClickItem(a[1], int.Parse(a[2])); break;
+            case "scroll": UIDriver.Scroll(a[1], int.Parse(a[2])); break;
+            case "slide": UIDriver.Slide(a[1], Num(a[2])); break;
+            case "touch": UIDriver.Touch(a[1], a[2] == "down"); break;
+            case "stick":
+                var stick = GameObject.Find("EasyTouchControlsCanvas")?.transform.Find(a[1] + " Joystick")?.GetComponent<ETCJoystick>()
+                    ?? throw new ArgumentException("no joystick " + a[1] + " in this scene");
+                if (a[2] == "release") { _sticks.Remove(stick); stick.Release(); }
+                else { _sticks[stick] = new Vector2(Num(a[2]), Num(a[3])); stick.Drive(Num(a[2]), Num(a[3])); }
+                break;
+            case "key": Press(Key(a[1]), 0); break;
+            case "hold": Press(Key(a[1]), Num(a[2])); _busyUntil = Time.time + Num(a[2]); break;
+            case "drag":
+                for (int i = 0; i <= 10; i++)
+                    _drag.Enqueue(new Vector3(Num(a[1]) + (Num(a[3]) - Num(a[1])) * i / 10, Num(a[2]) + (Num(a[4]) - Num(a[2])) * i / 10, 0));
+                _drag.Enqueue(_drag.Last());
+                break;
+            case "wait": _busyUntil = Time.time + Num(a[1]); break;
+            case "show": _out.Write(Screen()); _out.Flush(); break;
+            case "quit": Quit = true; break;
+            default: throw new ArgumentException("unknown command " + a[0]);
+        }
+    }
+
+    void Press(KeyCode key, float seconds)
+    {
+        Engine.SetKey(key, true);
+        _keys.Add((key, Time.time + Math.Max(seconds, 0.001f)));
+    }
+
+    static KeyCode Key(string name) => (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+    static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+    void Try(Action action)
+    {
+        try { action(); }
+        catch (Exception e) { _out.WriteLine("! " + (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException ? e.Message : e.ToString())); _out.Flush(); }
+    }
+
+    /// <summary>The scene name, the visible UI (tips included) and every player's id, team, HP and position.</summary>
+    public static string Screen()
+    {
+        var sb = new System.Text.StringBuilder();
+        sb.AppendLine("=== scene " + SceneManager.GetActiveScene().name + " at " + Time.time.ToString("0.0", CultureInfo.InvariantCulture) + " s");
+        sb.Append(UIDriver.Render());
+        foreach (var p in UnityEngine.Object.FindObjectsOfType<Player>())
+        {
+            var pos = p.transform.position;
+            sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "player {0} team {1} hp {2} at ({3:0.0}, {4:0.0}){5}",
+                p._Id, p._Team, p._PlayerHp, pos.x, pos.z, p._PlayerState._IsDie ? " dead" : ""));
+        }
+        sb.AppendLine("===");
+        return sb.ToString();
+    }
+}

@@ -1,0 +1,50 @@
+// The start: plays Unity's part. Registers the scenes and prefabs, loads Login, runs frames in real time,
+// takes the player's typed commands from standard input and prints the screen on `show`.
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        string server = "127.0.0.1:6688", prefs = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt");
+        for (int i = 0; i + 1 < args.Length; i += 2)
+        {
+            if (args[i] == "--server") server = args[i + 1];
+            else if (args[i] == "--prefs") prefs = args[i + 1];
+            else { Console.Error.WriteLine("usage: host [--server host:port] [--prefs file]"); return 2; }
+        }
+        int colon = server.LastIndexOf(':');
+        Game.Start(server.Substring(0, colon), int.Parse(server.Substring(colon + 1)), prefs);
+
+        var lines = new BlockingCollection<string>();
+        new Thread(() =>
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null) lines.Add(line);
+            lines.CompleteAdding();
+        }) { IsBackground = true }.Start();
+
+        var commands = new Commands(Console.Out);
+        var clock = Stopwatch.StartNew();
+        double last = 0;
+        while (!Engine.QuitRequested && !commands.Quit)
+        {
+            double now = clock.Elapsed.TotalSeconds;
+            commands.Frame((float)Math.Min(now - last, 0.1));
+            last = now;
+            while (!commands.Busy && !commands.Quit)
+            {
+                if (lines.TryTake(out var line)) commands.Run(line);
+                else { if (lines.IsCompleted) commands.Quit = true; break; }
+            }
+            Thread.Sleep(15);
+        }
+        NetMgr._SrvConn.Close();
+        return 0;
+    }
+}

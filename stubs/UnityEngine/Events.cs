@@ -1,0 +1,28 @@
+// Stand-in for the Unity engine: UnityEngine.Events (UnityEvent, UnityAction).
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    [System.Serializable]
+    public class UnityEvent
+    {
+        readonly List<UnityAction> _listeners = new List<UnityAction>();
+        public void AddListener(UnityAction call) => _listeners.Add(call);
+        public void RemoveListener(UnityAction call) => _listeners.Remove(call);
+        public void RemoveAllListeners() => _listeners.Clear();
+        public void Invoke() { foreach (var l in _listeners.ToArray()) l(); }
+    }
+
+    [System.Serializable]
+    public class UnityEvent<T0>
+    {
+        readonly List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) => _listeners.Add(call);
+        public void RemoveListener(UnityAction<T0> call) => _listeners.Remove(call);
+        public void RemoveAllListeners() => _listeners.Clear();
+        public void Invoke(T0 arg0) { foreach (var l in _listeners.ToArray()) l(arg0); }
+    }
+}
