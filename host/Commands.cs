@@ -44,12 +44,23 @@ public class Commands
         Try(() => Execute(a, line.Trim()));
     }
 
+    // Each command's least number of arguments and its usage.
+    static readonly Dictionary<string, (int args, string usage)> Usage = new Dictionary<string, (int, string)>
+    {
+        ["click"] = (1, "<path>"), ["type"] = (1, "<path> [text]"), ["item"] = (2, "<list> <index>"), ["scroll"] = (2, "<list> <index>"),
+        ["slide"] = (2, "<path> <value>"), ["touch"] = (2, "<path> down|up"), ["stick"] = (2, "<Move|Rotation|Skill> <x> <y>, or <name> release"),
+        ["key"] = (1, "<KeyCode>"), ["hold"] = (2, "<key> <seconds>"), ["drag"] = (4, "<x1> <y1> <x2> <y2>"), ["wait"] = (1, "<seconds>"),
+        ["show"] = (0, ""), ["quit"] = (0, ""),
+    };
+
     void Execute(string[] a, string line)
     {
+        if (!Usage.TryGetValue(a[0], out var u)) throw new ArgumentException("unknown command " + a[0] + " (commands: " + string.Join(", ", Usage.Keys) + ")");
+        if (a.Length - 1 < u.args || a[0] == "stick" && a[2] != "release" && a.Length < 4) throw new ArgumentException("usage: " + a[0] + " " + u.usage);
         switch (a[0])
         {
             case "click": UIDriver.Click(a[1]); break;
-            case "type": UIDriver.Type(a[1], line.Substring(line.IndexOf(a[1]) + a[1].Length).Trim()); break;
+            case "type": UIDriver.Type(a[1], line.Substring(a[0].Length).TrimStart().Substring(a[1].Length).Trim()); break;
             case "item": UIDriver.ClickItem(a[1], int.Parse(a[2])); break;
             case "scroll": UIDriver.Scroll(a[1], int.Parse(a[2])); break;
             case "slide": UIDriver.Slide(a[1], Num(a[2])); break;
@@ -70,7 +81,6 @@ public class Commands
             case "wait": _busyUntil = Time.time + Num(a[1]); break;
             case "show": _out.Write(Screen()); _out.Flush(); break;
             case "quit": Quit = true; break;
-            default: throw new ArgumentException("unknown command " + a[0]);
         }
     }
 
@@ -83,18 +93,34 @@ public class Commands
     static KeyCode Key(string name) => (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
     static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
+    /// <summary>A wrong command gets its message on the output; a script's exception is logged (stderr) as Unity would.</summary>
     void Try(Action action)
     {
         try { action(); }
-        catch (Exception e) { _out.WriteLine("! " + (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException ? e.Message : e.ToString())); _out.Flush(); }
+        catch (Exception e) when (e is ArgumentException || e is FormatException) { _out.WriteLine("! " + e.Message); _out.Flush(); }
+        catch (Exception e) { Debug.LogError(e); _out.WriteLine("! exception in a script: " + e.GetType().Name + ": " + e.Message); _out.Flush(); }
     }
 
-    /// <summary>The scene name, the visible UI (tips included) and every player's id, team, HP and position.</summary>
+    /// <summary>The scene name, the visible UI (tips included, and tips a scene change or a newer tip cut short), the menu
+    /// preview models (turn and outfit), the sounds playing, and every player's id, team, HP and position.</summary>
     public static string Screen()
     {
         var sb = new System.Text.StringBuilder();
         sb.AppendLine("=== scene " + SceneManager.GetActiveScene().name + " at " + Time.time.ToString("0.0", CultureInfo.InvariantCulture) + " s");
         sb.Append(UIDriver.Render());
+        foreach (var tip in TipWatch.CutShort) sb.AppendLine("tip (gone) \"" + tip + "\"");
+        TipWatch.CutShort.Clear();
+        // Menu preview models: turn and outfit; sounds playing.
+        foreach (var m in UnityEngine.Object.FindObjectsOfType<ChangeAni>())
+        {
+            var o = m.GetComponent<PlayerOptions>();
+            var parts = typeof(PlayerParts).GetFields().Select(f => (f.Name, go: f.GetValue(o._PlayerParts) as GameObject)).Where(p => p.go != null);
+            sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "preview {0} turn {1:0} skin {2} face {3}{4}", m.transform.parent.name,
+                m.transform.localEulerAngles.y, Name(o._Skin.material), Name(o._Face.material), string.Concat(parts.Select(p => " " + p.Name.TrimStart('_') + " " + Name(p.go)))));
+        }
+        var sounds = UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying).GroupBy(s => string.Format(CultureInfo.InvariantCulture,
+            "{0} ({1} vol {2:0.##})", s.clip != null ? s.clip.name : Name(s.gameObject), s.GetComponent<Audios>()?._AudioSourceType, s.volume)).ToArray();
+        if (sounds.Length > 0) sb.AppendLine("sounds:" + string.Concat(sounds.Select(g => " " + g.Key + (g.Count() > 1 ? " x" + g.Count() : ""))));
         foreach (var p in UnityEngine.Object.FindObjectsOfType<Player>())
         {
             var pos = p.transform.position;
@@ -104,4 +130,6 @@ public class Commands
         sb.AppendLine("===");
         return sb.ToString();
     }
+
+    static string Name(UnityEngine.Object o) => o == null ? "-" : o.name.Replace("(Clone)", "").Replace(" (Instance)", "");
 }

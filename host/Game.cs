@@ -12,6 +12,7 @@ public static class Game
         ServerHost = host;
         ServerPort = port;
         Engine.Reset();
+        TipWatch.CutShort.Clear();
         Engine.PlayerPrefsFile = prefsFile;
         MenuScenes.Register();
         BattleScenes.Register();

@@ -12,14 +12,15 @@ public static class Program
     public static int Main(string[] args)
     {
         string server = "127.0.0.1:6688", prefs = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt");
-        for (int i = 0; i + 1 < args.Length; i += 2)
+        for (int i = 0; i < args.Length; i += 2)
         {
-            if (args[i] == "--server") server = args[i + 1];
-            else if (args[i] == "--prefs") prefs = args[i + 1];
-            else { Console.Error.WriteLine("usage: host [--server host:port] [--prefs file]"); return 2; }
+            if (i + 1 < args.Length && args[i] == "--server") server = args[i + 1];
+            else if (i + 1 < args.Length && args[i] == "--prefs") prefs = args[i + 1];
+            else return Usage();
         }
         int colon = server.LastIndexOf(':');
-        Game.Start(server.Substring(0, colon), int.Parse(server.Substring(colon + 1)), prefs);
+        if (colon < 1 || !int.TryParse(server.Substring(colon + 1), out int port)) return Usage();
+        Game.Start(server.Substring(0, colon), port, prefs);
 
         var lines = new BlockingCollection<string>();
         new Thread(() =>
@@ -37,14 +38,19 @@ public static class Program
             double now = clock.Elapsed.TotalSeconds;
             commands.Frame((float)Math.Min(now - last, 0.1));
             last = now;
-            while (!commands.Busy && !commands.Quit)
+            while (!commands.Busy && !commands.Quit && !Engine.QuitRequested)
             {
                 if (lines.TryTake(out var line)) commands.Run(line);
                 else { if (lines.IsCompleted) commands.Quit = true; break; }
             }
             Thread.Sleep(15);
         }
-        NetMgr._SrvConn.Close();
         return 0;
+    }
+
+    static int Usage()
+    {
+        Console.Error.WriteLine("usage: host [--server host:port] [--prefs file]");
+        return 2;
     }
 }

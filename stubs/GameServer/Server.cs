@@ -411,7 +411,8 @@ namespace GameServer
                     int dead = b.Dead.Count;
                     Send(c, name, c.Id, c.Account.BestTime, (int)b.Since.Elapsed.TotalSeconds / 10, 0, dead);
                     SendOthers(c, name, c.Id, r.Members[0] == c ? 1 : 0, 1, dead, r.Members.All(b.Dead.Contains) ? 2 : 1);
-                    if (newly && dead == 1) SendAll(r, "OneResult", 1, c.Id);
+                    // The first to die has accepted a new run (its client shows againBtn selected, not clickable).
+                    if (newly && dead == 1) { b.Again.Add(c); SendAll(r, "OneResult", 1, c.Id); }
                     return;
                 }
                 case "SetPlayerTime":
