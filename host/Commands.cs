@@ -121,6 +121,10 @@ public class Commands
         var sounds = UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying).GroupBy(s => string.Format(CultureInfo.InvariantCulture,
             "{0} ({1} vol {2:0.##})", s.clip != null ? s.clip.name : Name(s.gameObject), s.GetComponent<Audios>()?._AudioSourceType, s.volume)).ToArray();
         if (sounds.Length > 0) sb.AppendLine("sounds:" + string.Concat(sounds.Select(g => " " + g.Key + (g.Count() > 1 ? " x" + g.Count() : ""))));
+        var builds = UnityEngine.Object.FindObjectsOfType<BuildingAction>();
+        if (builds.Length > 0) sb.AppendLine("buildings " + builds.Count(b => !b._IsDie) + " standing, " + builds.Count(b => b._IsDie) + " fallen");
+        foreach (var item in UnityEngine.Object.FindObjectsOfType<ItemData>())
+            sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "item {0} at ({1:0.0}, {2:0.0})", item.ItemType, item.transform.position.x, item.transform.position.z));
         foreach (var p in UnityEngine.Object.FindObjectsOfType<Player>())
         {
             var pos = p.transform.position;
