@@ -38,10 +38,11 @@ public static class Program
             double now = clock.Elapsed.TotalSeconds;
             commands.Frame((float)Math.Min(now - last, 0.1));
             last = now;
-            while (!commands.Busy && !commands.Quit && !Engine.QuitRequested)
+            // One command a frame at most, as a player's inputs are: the frame between lets the scripts react.
+            if (!commands.Busy && !commands.Quit && !Engine.QuitRequested)
             {
                 if (lines.TryTake(out var line)) commands.Run(line);
-                else { if (lines.IsCompleted) commands.Quit = true; break; }
+                else if (lines.IsCompleted) commands.Quit = true;
             }
             Thread.Sleep(15);
         }

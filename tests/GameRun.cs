@@ -32,14 +32,17 @@ sealed class GameRun : IDisposable
         return c;
     }
 
-    /// <summary>A registered player logged in, on the main menu.</summary>
-    public Client LogIn(string name)
+    /// <summary>A player (registered first unless told not to) logged in, on the main menu.</summary>
+    public Client LogIn(string name, bool register = true)
     {
         var c = Start(name);
-        c.Do("click ToRegistButton", "type UserNameRegist " + name, "type PassWordRegist pw" + name, "type RePassWordRegist pw" + name, "click RegistButton");
-        c.WaitFor("LoginController: page 0/");
+        if (register)
+        {
+            c.Do("click ToRegistButton", "type UserNameRegist " + name, "type PassWordRegist pw" + name, "type RePassWordRegist pw" + name, "click RegistButton");
+            c.WaitFor("LoginController: page 0/");
+        }
         c.Do("click ToLoginButton", "type UserNameLogin " + name, "type PassWordLogin pw" + name, "click LoginButton");
-        c.WaitFor("=== scene MainMenu");
+        c.WaitFor("UserName \"" + name + "\"");
         return c;
     }
 

@@ -15,9 +15,8 @@ public class LoginJobTests
         c.Do("type PassWordLogin", "click LoginButton");
         c.WaitFor("密码不能为空；");
         c.Do("type PassWordLogin pwalice", "click LoginButton");
-        var menu = c.WaitFor("=== scene MainMenu");
-        Assert.Contains("UserName \"alice\"", menu);
-        Assert.Contains("登录成功！", menu);
+        c.WaitFor("登录成功！");
+        Assert.Contains("=== scene MainMenu", c.WaitFor("UserName \"alice\""));
     }
 
     [Fact]
