@@ -143,8 +143,8 @@ public class BuildingAction : MonoBehaviour
 		{
 			Vector3 point = this.transform.position;
 			Vector3 newPoint = this.transform.eulerAngles;
-			// On a non-matching client the building is not destroyed here when a drop was rolled;
-			// it is only destroyed in the else branch when no drop was rolled.
+			// The building goes on every client; only the hitter's client asks for the drop.
+			Destroy(gameObject);
 			if (id != GameMag._Instant._Id)
 			{
 				return;
