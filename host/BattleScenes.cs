@@ -6,11 +6,13 @@ using UnityEngine;
 
 static class BattleScenes
 {
-    // Layers the scripts test: 10 buildings, 11 flying bullets, 13 items.
-    public const int BuildingLayer = 10, BulletLayer = 11, ItemLayer = 13;
+    // Layers the scripts test: 10 buildings, 11 flying bullets, 13 items; 9 the player's range triggers,
+    // which the project's collision matrix keeps off the items (a player picks an item up with its body).
+    public const int RangeLayer = 9, BuildingLayer = 10, BulletLayer = 11, ItemLayer = 13;
 
     public static void Register()
     {
+        Physics.IgnoreLayerCollision(RangeLayer, ItemLayer);
         // Half the side of the square map, as the server lays it out (3v3 is larger).
         Engine.RegisterScene("SampleScene", () => Battle(40, false));
         Engine.RegisterScene("OneAndOneScene", () => Battle(20, false));
@@ -170,6 +172,7 @@ static class BattleScenes
 
     static GameObject Trigger(GameObject go, float radius)
     {
+        go.layer = RangeLayer;
         go.Add<CapsuleCollider>(c => { c.isTrigger = true; c.radius = radius; c.center = new Vector3(0, 1, 0); });
         return go;
     }

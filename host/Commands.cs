@@ -125,6 +125,8 @@ public class Commands
         if (builds.Length > 0) sb.AppendLine("buildings " + builds.Count(b => !b._IsDie) + " standing, " + builds.Count(b => b._IsDie) + " fallen");
         foreach (var item in UnityEngine.Object.FindObjectsOfType<ItemData>())
             sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "item {0} at ({1:0.0}, {2:0.0})", item.ItemType, item.transform.position.x, item.transform.position.z));
+        foreach (var turret in UnityEngine.Object.FindObjectsOfType<EmitTurret>())
+            sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "turret {0} at ({1:0.0}, {2:0.0})", turret.name, turret.transform.position.x, turret.transform.position.z));
         foreach (var p in UnityEngine.Object.FindObjectsOfType<Player>())
         {
             var pos = p.transform.position;

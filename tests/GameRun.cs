@@ -126,6 +126,14 @@ sealed class Client : IDisposable
         return screen;
     }
 
+    /// <summary>Where that screen shows the player: x and z of its `player` line.</summary>
+    public static (float x, float z) Position(string screen, string id)
+    {
+        var m = System.Text.RegularExpressions.Regex.Match(screen, "player " + id + @" team \d+ hp \S+ at \((\S+), (\S+)\)");
+        Assert.True(m.Success, id + " is not on the screen:\n" + screen);
+        return (float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture), float.Parse(m.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture));
+    }
+
     public void Dispose()
     {
         if (!_process.HasExited) { try { _process.Kill(); } catch (InvalidOperationException) { } }

@@ -225,6 +225,37 @@ public class RuleTests
         }
     }
 
+    // ---- PlayerEatItem ----
+
+    [Fact]
+    public void B7_ItemsLevelUpSpeedUpOrFillTheSlotThatTheItemButtonUses()
+    {
+        using var game = Begin("OneAndOneScene");
+        var p = Spawn("me", "AWP");
+        float speed = p._MoveSpeed;
+        var hud = GameObject.Find("GameMainPanel(Clone)").GetComponent<FairyGUI.UIPanel>().ui;
+        FairyGUI.UIDriver.Click("ItemButton");
+        Assert.Contains("道具为空,不能使用。", FairyGUI.UIDriver.Render());
+        foreach (var item in new[] { "PItem_0", "SItem_0", "TItem_0" })
+        {
+            Object.Instantiate(Resources.Load("Prefabs/Item/" + item) as GameObject, p.transform.position, Quaternion.identity);
+            Run(0.25f);
+        }
+        Assert.Empty(Object.FindObjectsOfType<ItemData>());
+        Assert.Equal(Level.Level2, p._Level);
+        Assert.Equal("Textures/BulletLevel/2", hud.GetChild("BulletLevel").asLoader.url);
+        Assert.Equal(speed + 2, p._MoveSpeed);
+        Assert.Equal("TItem_0", p._Item);
+        Assert.Equal("Textures/ItemIcon/TItem_0", hud.GetChild("ItemButton").icon);
+        game.Sent();
+        FairyGUI.UIDriver.Click("ItemButton");
+        var heal = Assert.Single(game.Sent(), m => m.GetName() == "AddHp");
+        int at = 0;
+        heal.GetString(at, ref at);
+        Assert.Equal(3, heal.GetInt(at, ref at));
+        Assert.Equal("Textures/Other/EmptyIcon", hud.GetChild("ItemButton").icon);
+    }
+
     // ---- ObjectsList ----
 
     [Fact]

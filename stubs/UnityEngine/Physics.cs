@@ -91,7 +91,11 @@ namespace UnityEngine
     public static class Physics
     {
         static HashSet<(Collider, Collider)> _last = new HashSet<(Collider, Collider)>();
-        internal static void Reset() => _last.Clear();
+        static HashSet<(int, int)> _ignored = new HashSet<(int, int)>();
+        internal static void Reset() { _last.Clear(); _ignored.Clear(); }
+
+        /// <summary>The layer collision matrix of the project settings: colliders on these two layers meet nothing.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2) { _ignored.Add((layer1, layer2)); _ignored.Add((layer2, layer1)); }
 
         static List<Collider> Colliders() => Engine.Live.Where(g => g.activeInHierarchy)
             .SelectMany(g => g._comps.OfType<Collider>()).Where(c => c.enabled && !c._destroyed).ToList();
@@ -114,7 +118,7 @@ namespace UnityEngine
                 {
                     Collider a = all[i], b = all[j];
                     Rigidbody ra = rbs[a], rb = rbs[b];
-                    if (ra == null && rb == null || ra != null && ra == rb) continue;
+                    if (ra == null && rb == null || ra != null && ra == rb || _ignored.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
                     if (!Overlap(a, b, out var n, out var depth)) continue;
                     now.Add((a, b));
                     bool entered = !_last.Contains((a, b));
