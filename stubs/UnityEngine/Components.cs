@@ -29,7 +29,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => _params[name] = value;
         public void SetFloat(string name, float value) => _params[name] = value;
         public void SetTrigger(string name) { _params[name] = true; _stateStart = Time.time; }
-        public bool GetBool(string name) => _params.TryGetValue(name, out var v) && v is bool b && b;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { normalizedTime = Time.time - _stateStart };
     }
 

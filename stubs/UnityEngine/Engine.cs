@@ -37,8 +37,6 @@ namespace UnityEngine
         public static string PlayerPrefsFile;
         /// <summary>Set by Application.Quit().</summary>
         public static bool QuitRequested { get; internal set; }
-        /// <summary>Every live scene object.</summary>
-        public static IEnumerable<GameObject> LiveObjects => Live.ToArray();
 
         public static void Reset()
         {
