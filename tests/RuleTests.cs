@@ -130,7 +130,7 @@ public class RuleTests
         p.PlayerDash();
         Run(1);
         Assert.Equal(10, p._CDtimer);
-        Assert.Empty(game.Sent().Where(m => m.GetName() is "Shooting" or "PlayerDash"));
+        Assert.DoesNotContain(game.Sent(), m => m.GetName() is "Shooting" or "PlayerDash");
 
         p.MissRange(); // super -8 s, dash -1 s
         Assert.Equal(2, p._CDtimer);
