@@ -26,7 +26,7 @@ static class BattleWeapons
     static readonly Type[] Plain = { typeof(Bullet) };
 
     // Level bullets <W>_Bullet1..3: speed (0: a melee swing riding on the shoot point), damage at level 1
-    // (+2 a level), collider radius, scripts; `extra` gets the bullet and its level.
+    // (+2 a level), collider radius, scripts; `extra` gets the bullet and its level. Each also has BulletBuff.
     static readonly Dictionary<string, (float speed, float damage, float radius, Type[] scripts, Action<GameObject, int> extra)> Levels =
         new Dictionary<string, (float, float, float, Type[], Action<GameObject, int>)>
     {
@@ -98,6 +98,7 @@ static class BattleWeapons
                 {
                     var b = Bullet(name, (BulletLevelType)(lv - 1), level.speed, level.damage + 2 * (lv - 1), level.radius, level.scripts);
                     level.extra?.Invoke(b, lv);
+                    b.Add<BulletBuff>();
                     return b;
                 });
             }

@@ -146,6 +146,31 @@ public class RuleTests
         Assert.Equal(new[] { "Shooting", "PlayerDash" }, game.Sent().Select(m => m.GetName()).Where(n => n is "Shooting" or "PlayerDash"));
     }
 
+    // ---- BulletBuff ----
+
+    [Fact]
+    public void BulletsFiredWhileTheChickenPanSuperBuffLastsHaveDoubleDamageAndSize()
+    {
+        using var game = Begin("OneAndOneScene");
+        var p = Spawn("me", "AntimatterGun"); // level 1 bullet: 8 damage
+        BulletData Shot()
+        {
+            p.NetShoot(new Vector3(0, 50, 0), Vector3.zero, "AntimatterGun/AntimatterGun_Bullet1", 1, "me");
+            Run(0.25f);
+            var bullet = Assert.Single(Object.FindObjectsOfType<BulletData>());
+            Object.Destroy(bullet.gameObject);
+            return bullet;
+        }
+        var plain = Shot();
+        Assert.Equal(8, plain._Damage);
+        BulletManager._Instance.ChickenPanSuperBulletBuff(p, "ChickenPan_SuperBullet", 5f);
+        var buffed = Shot();
+        Assert.Equal(16, buffed._Damage);
+        Assert.Equal(plain.transform.localScale * 2, buffed.transform.localScale);
+        Run(5);
+        Assert.Equal(8, Shot()._Damage);
+    }
+
     // ---- OneBattleManager ----
 
     [Fact]
