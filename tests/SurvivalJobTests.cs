@@ -66,6 +66,7 @@ public class SurvivalJobTests
         // The first to fall has accepted a new run already; the second one's againBtn starts it.
         Assert.Single(ends, s => s.Contains("againBtn (selected)"));
         var second = ends[0].Contains("againBtn (selected)") ? c[1] : c[0];
+        run.Server.WaveSeconds = 600; // no turret in the new run while both screens are read at full HP
         second.Do("click againBtn");
         foreach (var p in c)
             p.WaitFor(s => s.Contains("CtrlTime: page 0/2") && s.Contains("player alice team 1 hp 100 at (-18.0, 0.0)") && s.Contains("player bob team 2 hp 100 at (18.0, 0.0)"), 30, "a new run");
