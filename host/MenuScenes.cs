@@ -18,9 +18,8 @@ static class MenuScenes
 
     public static void Register()
     {
-        // Outfit parts: plain models. Arm accessories are loaded through the hair loader, so they are under Hair too.
-        foreach (var (folder, names) in new[] { ("Hat", Hats), ("Hair", Hairs.Concat(Accs.Where(a => a.StartsWith("ArmRU_"))).ToArray()),
-            ("Acc", Accs), ("MatchCloth", MatchCloths), ("Weapons", MatchWeapons) })
+        // Outfit parts: plain models.
+        foreach (var (folder, names) in new[] { ("Hat", Hats), ("Hair", Hairs), ("Acc", Accs), ("MatchCloth", MatchCloths), ("Weapons", MatchWeapons) })
             foreach (var name in names)
                 Engine.RegisterPrefab("Prefabs/" + folder + "/" + name, () => { var go = Build.Go(name); go.Add<MeshRenderer>(); return go; });
 

@@ -87,11 +87,11 @@ public class ChickenPanShoot : MonoBehaviour
     }
 
     /// <summary>
-    /// Calling again while active starts a second coroutine, and the earlier one clears
-    /// _IsSuperTime when its own time runs out.
+    /// Calling again while active starts the super time over.
     /// </summary>
     public void ShootLevelSuperBullet(Transform pos, Quaternion qua)
     {
+        StopAllCoroutines();
         StartCoroutine(SuperIE());
 
         _PlayerAM.ShootAni(_Weapon._SuperBullet._AniAttacks, _Weapon._SuperBullet._ShootAniSpeed);

@@ -77,6 +77,7 @@ public class LoginScene : MonoBehaviour {
             NetMgr._SrvConn._Protocol = new ProtocolBytes();
             if (!NetMgr._SrvConn.Connect(_Host, _Port)) {
                 TipUIPanel._Instance.ShowTip("连接服务器失败！");
+                return;
             }
         }
         PlayerPrefs.SetString("name",_UserNameLogin.text);
@@ -137,6 +138,7 @@ public class LoginScene : MonoBehaviour {
             NetMgr._SrvConn._Protocol = new ProtocolBytes();
             if (!NetMgr._SrvConn.Connect(_Host, _Port)) {
                 TipUIPanel._Instance.ShowTip("连接服务器失败！");
+                return;
             }
         }
         ProtocolBytes protocol = new ProtocolBytes();
@@ -160,6 +162,7 @@ public class LoginScene : MonoBehaviour {
             _Con.selectedIndex = 0;
         }else if(re == 2) {
             StartCoroutine( ShowVersionIE(1));
+            return;
         }
         else {
             tipStr = "用户名已存在！";

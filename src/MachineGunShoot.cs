@@ -86,9 +86,8 @@ public class MachineGunShoot : MonoBehaviour
         _PosNew[1] = pos.rotation * new Vector3(-0.15f, 0, 0) + pos.position;
         if (Time.time - _ShootTime > _ShootSpeed[1])
         {
-            // Level 2 fires two level 1 bullets, not level 2 ones.
-            BulletManager._Instance.SendNetCreateObtject(_Weapon._Level1._BulletPre, _PosNew[0], qua);
-            BulletManager._Instance.SendNetCreateObtject(_Weapon._Level1._BulletPre, _PosNew[1], qua);
+            BulletManager._Instance.SendNetCreateObtject(_Weapon._Level2._BulletPre, _PosNew[0], qua);
+            BulletManager._Instance.SendNetCreateObtject(_Weapon._Level2._BulletPre, _PosNew[1], qua);
             ChangeShootTime();
             _ShootTime = Time.time;
         }

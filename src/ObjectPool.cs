@@ -22,7 +22,8 @@ public class ObjectPool : MonoBehaviour    // 对象池
     // 静态方法供外部获取对象
     public static ObjectPool GetInstance()    
     {
-        if (_Instance == null)
+        // Compared as an object: a MonoBehaviour made with new equals null to Unity's operator.
+        if ((object)_Instance == null)
         {
             _Instance = new ObjectPool();
         }

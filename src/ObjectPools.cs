@@ -25,7 +25,8 @@ public class ObjectPools : MonoBehaviour    // 对象池
     // 静态方法供外部获取对象
     public static ObjectPools GetInstace()    
     {
-        if (_Instaces == null)
+        // Compared as an object: a MonoBehaviour made with new equals null to Unity's operator.
+        if ((object)_Instaces == null)
         {
             _Instaces = new ObjectPools();
         }

@@ -445,9 +445,7 @@ public class ObjectsList : MonoBehaviour
             Destroy(_PlayerOptions._PlayerParts._ArmRUAcc.gameObject);
 
 		string dName = _AccPrefab[index].name;
-        // The arm accessory name comes from _AccPrefab but is loaded through the hair loader, so
-        // the prefab must exist under the hair path.
-        _PlayerOptions._PlayerParts._ArmRUAcc = PrefableManager._Instance.LoadPrefabsRoleHair(dName, _PlayerOptions._ArmRU);
+        _PlayerOptions._PlayerParts._ArmRUAcc = PrefableManager._Instance.LoadPrefabsRoleAcc(dName, _PlayerOptions._ArmRU);
 
 		return dName;
 	}
@@ -515,7 +513,10 @@ public class ObjectsList : MonoBehaviour
 
         //先判断是否有自己的服饰，删除自己的服饰
         if (playerOptions._PlayerParts._Weapon != null)
+        {
+            FindMatchWeapon(true, playerOptions._PlayerParts._Weapon.name.Split('(')[0], playerOptions);
             Destroy(playerOptions._PlayerParts._Weapon.gameObject);
+        }
         if (playerOptions._PlayerParts._Hair != null)
             Destroy(playerOptions._PlayerParts._Hair.gameObject);
         if (playerOptions._PlayerParts._OverHeadAcc != null)
@@ -525,7 +526,10 @@ public class ObjectsList : MonoBehaviour
         if (playerOptions._Face.material != null)
             Destroy(playerOptions._Face.material);
         if (playerOptions._Skin.material != null)
+        {
+            FindMatchCloth(true, playerOptions._Skin.material.name.Split(' ')[0], playerOptions);
             Destroy(playerOptions._Skin.material);
+        }
 
 
         if (playerOptions._PlayerParts._BackAcc != null)
@@ -541,7 +545,9 @@ public class ObjectsList : MonoBehaviour
         // An empty string means the slot was sent empty and nothing is created for it.
         if (!hair.Equals(string.Empty))
             playerOptions._PlayerParts._Hair = PrefableManager._Instance.LoadPrefabsRoleHair(hair, playerOptions._OverHead); 
-        if (!hat.Equals(string.Empty))
+        // Hat and overhead accessory share _OverHeadAcc; when both are sent, only the accessory is
+        // worn, as in the dressing room.
+        if (!hat.Equals(string.Empty) && overheadacc.Equals(string.Empty))
             playerOptions._PlayerParts._OverHeadAcc = PrefableManager._Instance.LoadPrefabsRoleHat(hat, playerOptions._OverHead);
         if (!face.Equals(string.Empty))
             playerOptions._Face.material = PrefableManager._Instance.LoadPrefabsRoleFace(face);
@@ -552,8 +558,6 @@ public class ObjectsList : MonoBehaviour
         }
         if (!backacc.Equals(string.Empty))
             playerOptions._PlayerParts._BackAcc = PrefableManager._Instance.LoadPrefabsRoleAcc(backacc, playerOptions._Back);
-        // Hat and overhead accessory share _OverHeadAcc; when both are sent, the accessory loaded
-        // last replaces the field and the hat object stays without a reference.
         if (!overheadacc.Equals(string.Empty))
             playerOptions._PlayerParts._OverHeadAcc = PrefableManager._Instance.LoadPrefabsRoleAcc(overheadacc, playerOptions._OverHead);
 

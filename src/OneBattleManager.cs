@@ -943,9 +943,10 @@ public class OneBattleManager : MonoBehaviour
         string id = protocol.GetString(start, ref start);
         string GunName = protocol.GetString(start, ref start);
 
-        // GameObject.Find returns the first active object with this name. The turret is flagged as
-        // down here and not destroyed.
+        // GameObject.Find returns the first active object with this name, or null when the turret is
+        // pooled or gone. The turret is flagged as down here and not destroyed.
         GameObject gun = GameObject.Find(GunName);
-        gun.GetComponent<EmitTurret>()._IsGunDown = true;
+        if (gun != null)
+            gun.GetComponent<EmitTurret>()._IsGunDown = true;
     }
 }

@@ -53,13 +53,9 @@ public class OptionPanelLogic : MonoBehaviour {
 
     public void OnQuitBattleClick()
     {
-        // One-battle mode tears down pooled objects and its timer before asking the server to
-        // leave.
+        // One-battle mode tears down pooled objects and its timer once the server lets it leave.
         if (GameMag._Instant.IsUseOneBattleManager())
         {
-            ObjectPool.GetInstance().DestroyAll();
-            ObjectPool.GetInstance()._Pools.Clear();
-            OneBattleManager.timers.Stop();
             NetEvent._Instant.SendData(new MsgDistribution.Delegate(OneLeaveFirghtBack), new object[] { "LeaveOneFirght" });
         }
         else
@@ -80,8 +76,9 @@ public class OptionPanelLogic : MonoBehaviour {
         // Only result 0 returns to the menu; any other code leaves the player in the match.
         if (result == 0)
         {
-            // Pools are cleared again in case objects were added before the reply came.
+            ObjectPool.GetInstance().DestroyAll();
             ObjectPool.GetInstance()._Pools.Clear();
+            OneBattleManager.timers.Stop();
             SMGameEnvironment.Instance.SceneManager.LoadScreen("MainMenu");
         }
     }

@@ -605,12 +605,12 @@ public class Player : MonoBehaviour
     {
         if (!isCanOver)
         {
-            // The heal is capped at the weapon's base HP minus current HP. If HP already exceeds
-            // the base, the result is negative and AddHP actually removes health.
+            // The heal is capped at the weapon's base HP minus current HP, and never below 0 when HP
+            // already exceeds the base.
             float maxHp = _Weapon._WeaponData._PlayerHp - _PlayerHp;
             if (addhp > maxHp)
             {
-                addhp = maxHp;
+                addhp = Mathf.Max(maxHp, 0);
             }
         }
         PlayerLife(addhp);
@@ -620,9 +620,11 @@ public class Player : MonoBehaviour
     /// </summary>
     public void PlayerLife(float value)
     {
+        // A dead player takes no more damage, so death is handled once.
+        if (_PlayerState._IsDie && value < 0)
+            return;
         _PlayerHp += value;
-        // Death clamps HP to 0 and adds a PlayerRescue component. A second lethal hit while dead
-        // runs this block again and adds another PlayerRescue.
+        // Death clamps HP to 0 and adds a PlayerRescue component.
         if (_PlayerHp <= 0)
         {
             _PlayerHp = 0;
@@ -650,7 +652,8 @@ public class Player : MonoBehaviour
             }     
         }
         //向服务器发送属性的值
-        NetEvent._Instant.SendData("ResetOwnHp", _PlayerHp);
+        if (_Id == GameMag._Instant._Id)
+            NetEvent._Instant.SendData("ResetOwnHp", _PlayerHp);
         //设置玩家HP
         GameMainPanelManager._Instance.SetCurrentHp(this);
     }

@@ -70,9 +70,9 @@ public class PlayerRescue : MonoBehaviour      // 玩家救援
                     Debug.LogError("心跳，复活");
                     _Audio = AudioManager._Instance.BattleSoundEffect("heartbeat");
                     _Audio.transform.SetParent(this.transform);
-                    _Audio.transform.position = Vector3.zero;
+                    _Audio.transform.localPosition = Vector3.zero;
                 }
-                else
+                else if (!_Audio.GetComponent<AudioSource>().isPlaying)
                 {
                     _Audio.GetComponent<AudioSource>().Play();
 

@@ -107,14 +107,18 @@ public class RuleTests
         me.AddHP(20, true);
         Assert.Equal(120, me._PlayerHp);
 
+        game.Sent();
         other.PlayerLife(-500);
         Assert.True(other._PlayerState._IsDie);
-        Assert.DoesNotContain("RoleDie", game.Sent().Select(m => m.GetName()));
+        Assert.Empty(game.Sent()); // a remote player's death and HP are for its own client to report
         me.PlayerLife(-500);
         Assert.Equal(0, me._PlayerHp);
         Assert.True(me._PlayerState._IsDie);
         Assert.NotNull(me.GetComponent<PlayerRescue>());
         Assert.Single(game.Sent(), m => m.GetName() == "RoleDie");
+        me.PlayerLife(-10); // hit again while down
+        Assert.Single(me.gameObject.GetComponents<PlayerRescue>());
+        Assert.DoesNotContain(game.Sent(), m => m.GetName() == "RoleDie");
     }
 
     [Fact]
@@ -144,6 +148,34 @@ public class RuleTests
         Assert.Equal(11, p._CDtimer);
         p.PlayerDash();
         Assert.Equal(new[] { "Shooting", "PlayerDash" }, game.Sent().Select(m => m.GetName()).Where(n => n is "Shooting" or "PlayerDash"));
+    }
+
+    // ---- Weapons ----
+
+    [Fact]
+    public void EachLevelFiresItsOwnLevelsBullets()
+    {
+        using var game = Begin("OneAndOneScene");
+        foreach (string weapon in new[] { "AWP", "AntimatterGun", "Archer", "ChickenPan", "FireWand", "IceWand", "LaserGun", "MASAS", "MKB", "MachineGun" })
+        {
+            var w = Spawn(weapon, weapon)._Weapon;
+            var levels = new Action<Transform, Quaternion>[] { w.ShootLeve1, w.ShootLeve2, w.ShootLeve3 };
+            for (int level = 1; level <= 3; level++)
+            {
+                Run(1.5f); // past the slowest weapon's 1.2 s between shots
+                game.Sent();
+                levels[level - 1](w.transform, Quaternion.identity);
+                var bullets = game.Sent().Where(m => m.GetName() == "Shooting").Select(m =>
+                {
+                    int at = 0;
+                    m.GetString(at, ref at);
+                    for (int i = 0; i < 6; i++) m.GetFloat(at, ref at);
+                    return m.GetString(at, ref at);
+                }).ToList();
+                Assert.NotEmpty(bullets);
+                Assert.All(bullets, b => Assert.Equal(weapon + "/" + weapon + "_Bullet" + level, b));
+            }
+        }
     }
 
     // ---- BulletBuff ----
@@ -303,10 +335,21 @@ public class RuleTests
         Assert.Equal("Cloth_2+WaistUCloth(Clone)", Parts(o._WaistU));
         Assert.Equal("Cloth_2+WaistDCloth(Clone)", Parts(o._WaistD));
         Assert.Equal("AWP(Clone)", Parts(o._RightHand));
+
+        // The server's outfit reply takes the old skin's and weapon's parts off as well.
+        list.ChangeWeapon(2, o);
+        Run(0.25f);
+        var reply = new ProtocolBytes();
+        foreach (string part in new[] { "PlayerOutSkin", "me", "", "Face_1", "", "", "", "Cloth_3", "AWP" }) reply.AddString(part);
+        list.BackPlayerSkin(reply);
+        Run(0.25f);
+        Assert.Equal("", Parts(o._WaistU) + Parts(o._WaistD) + Parts(o._LeftHand));
+        Assert.Equal("Cloth_3+BackCloth(Clone)", Parts(o._Back));
+        Assert.Equal("AWP(Clone)", Parts(o._RightHand));
     }
 
     [Fact]
-    public void HatAndHairExcludeEachOtherAndEachNoneLeavesTheOtherOverheadPart()
+    public void HatAndHairExcludeEachOtherEachNoneLeavesTheOtherOverheadPartAndAnArmAccessoryGoesOnTheArm()
     {
         using var game = Begin("MainMenu");
         var o = Preview();
@@ -320,6 +363,9 @@ public class RuleTests
         Assert.Equal("OverHeadAcc_1(Clone)", Head(() => list.ChangeOverHeadAcc(3, o)));
         Assert.Equal("OverHeadAcc_1(Clone)", Head(() => list.ChangeHat(0, o)));
         Assert.Equal("", Head(() => list.ChangeOverHeadAcc(0, o)));
+        list.ChangeArmRUAcc(5, o);
+        Run(0.25f);
+        Assert.Equal("ArmRU_1(Clone)", Parts(o._ArmRU));
     }
 
     // ---- helpers ----

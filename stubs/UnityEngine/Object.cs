@@ -138,6 +138,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+        public void StopAllCoroutines() { foreach (var co in Engine.Coroutines) if (co._owner == this) co._stopped = true; }
 
         public void Invoke(string methodName, float time) => Engine.Invokes.Add(new Engine.Timer { owner = this, method = methodName, due = Time.time + time, rate = -1 });
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
