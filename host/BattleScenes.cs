@@ -151,7 +151,7 @@ static class BattleScenes
         var rotation = Build.Go("PlayerRotation", root.transform);
         Build.Go("ShootPosition", rotation.transform, 0, 1, 0.8f);
         Build.Body(Build.Go("Model", rotation.transform).transform, options);
-        // "Trigger" comes before the hit collider and is a little larger: MKBSuperBullet needs its entry first.
+        // "Trigger" is a little larger than the hit collider: MKBSuperBullet takes the crossing point from it.
         Trigger(Build.Go("Trigger", root.transform), 0.6f);
         Trigger(Build.Go("PlayerModel", root.transform), 0.5f).tag = "PlayerModelTag";
         var miss = Trigger(Build.Go("MissRange", root.transform), 1.6f);

@@ -25,9 +25,9 @@ public class ArcherSuperBullet : MonoBehaviour
         if (other.tag == "PlayerModelTag")
         {
             Player other_player = other.transform.parent.GetComponent<Player>();
-            // Allies are never listed, and the Contains check stops one player being listed twice
-            // when several of their colliders enter.
-            if (other_player._Team != _BulletData._Team && !_InPlayerList.Contains(other_player))
+            // Allies are never listed; an enemy is listed once for each of their colliders inside, so
+            // they stay listed until the last one leaves.
+            if (other_player._Team != _BulletData._Team)
             {
                 _InPlayerList.Add(other_player);
             }
@@ -47,6 +47,9 @@ public class ArcherSuperBullet : MonoBehaviour
     {
         for (int i = 0; i < _InPlayerList.Count; i++)
         {
+            // Each enemy takes the damage once, at its first entry.
+            if (_InPlayerList.IndexOf(_InPlayerList[i]) != i)
+                continue;
             BulletManager._Instance.PlayerDamage(_BulletData, _InPlayerList[i], _BulletData._Damage);
             AudioManager._Instance.BattleSoundEffect(_BulletData._AudioAttackName).transform.SetParent(_InPlayerList[i].transform);
         }

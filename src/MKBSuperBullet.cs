@@ -68,9 +68,9 @@ public class MKBSuperBullet : MonoBehaviour {
             }
 
         }
-        // The "Trigger" child is hit before the player model, so its entry records where the
-        // strike line crosses that player.
-        if (other.name == "Trigger")//传入子物体插入地面心的碰撞点
+        // The "Trigger" child records where the strike line crosses that player; the player model
+        // records it when its enter comes first.
+        if (other.name == "Trigger" || other.gameObject.tag == "PlayerModelTag" && !_ColliPoint.ContainsKey(other.transform.parent.GetComponent<Player>()))//传入子物体插入地面心的碰撞点
         {
             Player player = other.transform.parent.GetComponent<Player>();
 
@@ -94,8 +94,6 @@ public class MKBSuperBullet : MonoBehaviour {
             Player beAttackPlayer = other.transform.parent.GetComponent<Player>();
             if (beAttackPlayer._Team != _BulletData._Team && !beAttackPlayer._PlayerState._IsDie && !beAttackPlayer._PlayerState._IsCollisionBullet)//不是同一阵营
             {
-                // Relies on _ColliPoint already holding this player; the "Trigger" entry must come
-                // first.
                 JudeCollisionPoint(beAttackPlayer, this.transform);
             }
         }
