@@ -74,7 +74,7 @@ public class BattleManager : MonoBehaviour
         ProtocolBytes protocol = (ProtocolBytes)protocolBase;
         string endPort = protocol.GetString(start, ref start);
 
-        int Team = protocol.GetInt(start, ref start);
+        int winningTeam = protocol.GetInt(start, ref start);
 
         string thisid = GameMag._Instant._Id;
 
@@ -83,7 +83,7 @@ public class BattleManager : MonoBehaviour
 
         // Camp equal to the winning team means our side won. ShowResult gets 1 for a win and 2 for
         // a loss.
-        if (thisplayer._Camp == Team)
+        if (thisplayer._Camp == winningTeam)
         {
             Debug.LogError("我方战斗胜利");
 
@@ -194,9 +194,9 @@ public class BattleManager : MonoBehaviour
         {
             string id = protocol.GetString(start, ref start);
 
-            int isReady = protocol.GetInt(start, ref start);
+            int team = protocol.GetInt(start, ref start);
 
-            int teamNum = protocol.GetInt(start, ref start);
+            int isOwner = protocol.GetInt(start, ref start);
 
             tmpvector.x = protocol.GetFloat(start, ref start);
             tmpvector.y = 0.0f;
@@ -213,7 +213,7 @@ public class BattleManager : MonoBehaviour
 
             // Arguments are passed by position, so the order here must match CreateRole's
             // parameter list.
-            CreateRole(id, isReady, teamNum, tmpvector, tmprotation, face, hair, hat, skin, backacc, overheadacc, weapon, playerHp);
+            CreateRole(id, team, isOwner, tmpvector, tmprotation, face, hair, hat, skin, backacc, overheadacc, weapon, playerHp);
         }
 
         // Must run after every role exists and after CreateRole has set GameMag._Team for the
@@ -429,8 +429,7 @@ public class BattleManager : MonoBehaviour
 
         int team = protocol.GetInt(start, ref start);
 
-        //射击的ID
-        string id = string.Empty;
+        string bulletType = string.Empty;
 
         Vector3 tempPos, tempDir;
 
@@ -442,8 +441,8 @@ public class BattleManager : MonoBehaviour
         tempDir.y = protocol.GetFloat(start, ref start);
         tempDir.z = protocol.GetFloat(start, ref start);
 
-        // The shot id comes after the vectors in the wire order, so it cannot be read earlier.
-        id = protocol.GetString(start, ref start);
+        // The bullet type comes after the vectors in the wire order, so it cannot be read earlier.
+        bulletType = protocol.GetString(start, ref start);
 
         // 玩家不存在
         if (!_PlayerList.ContainsKey(shotpersonId))
@@ -455,7 +454,7 @@ public class BattleManager : MonoBehaviour
         BattlePlayer player = _PlayerList[shotpersonId];
 
         //重新设置玩家的信息
-        player._Player.NetShoot(tempPos, tempDir, id, team, shotpersonId);
+        player._Player.NetShoot(tempPos, tempDir, bulletType, team, shotpersonId);
     }
 
     void RecvHit(ProtocolBase protocolBase)

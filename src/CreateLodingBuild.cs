@@ -38,15 +38,15 @@ public class CreateLodingBuild : MonoBehaviour
 		// Layout: a string header, a count, then per entry a prefab index and integer x and z; y
 		// is always 0.
 		ProtocolBytes protocol =(ProtocolBytes) bas;
-		int count = 0;
-        string _ = protocol.GetString(count, ref count);
-        int point = protocol.GetInt(count, ref count);
-		for (int j = 0; j < point; j++)
+		int start = 0;
+        string _ = protocol.GetString(start, ref start);
+        int buildCount = protocol.GetInt(start, ref start);
+		for (int j = 0; j < buildCount; j++)
 		{
-			int i = protocol.GetInt(count, ref count);
+			int i = protocol.GetInt(start, ref start);
 			Debug.LogWarning("i+ " + i);
-			float x = (float)protocol.GetInt(count, ref count);
-			float z = (float)protocol.GetInt(count, ref count);
+			float x = (float)protocol.GetInt(start, ref start);
+			float z = (float)protocol.GetInt(start, ref start);
 			Vector3 vt3 = new Vector3(x, 0f, z);
 			// The index comes from the server and must lie within the prefab array.
 			InstantiateBuild(obj[i],vt3);
@@ -106,12 +106,12 @@ public class CreateLodingBuild : MonoBehaviour
 	private void IsCreateBack(ProtocolBase protocolB)
 	{
 		ProtocolBytes protocol = (ProtocolBytes)protocolB;
-		int count = 0;
-        string s = protocol.GetString(count, ref count);
-		int isAlso = protocol.GetInt(count,ref count);
+		int start = 0;
+        string s = protocol.GetString(start, ref start);
+		int isCreated = protocol.GetInt(start,ref start);
 		// The server answers 0 when the layout still has to be created; only then does this client
 		// request it.
-		if (isAlso==0)
+		if (isCreated==0)
 		{
 			//创建建筑物
 			CreateBuildings();
@@ -141,9 +141,9 @@ public class CreateLodingBuild : MonoBehaviour
 	public void CreateBuildBack(ProtocolBase protocol)
 	{
 		ProtocolBytes _protocol = (ProtocolBytes)protocol;
-		int count = 0;
-        string s = _protocol.GetString(count, ref count);
-		int isFirst = _protocol.GetInt(count,ref count);
+		int start = 0;
+        string s = _protocol.GetString(start, ref start);
+		int isFirst = _protocol.GetInt(start,ref start);
 		if (isFirst==0)
 		{
 			//创建完成

@@ -167,16 +167,16 @@ public class ObjectsList : MonoBehaviour
 
 	/// <summary> 查找相匹配的武器  </summary>
 	/// <param name="isRemove">是否是删除</param>
-	/// <param name="clothName">相匹配的武器</param>
-	public void FindMatchWeapon(bool isRemove, string clothName, PlayerOptions _PlayerOptions)
+	/// <param name="weaponName">相匹配的武器</param>
+	public void FindMatchWeapon(bool isRemove, string weaponName, PlayerOptions _PlayerOptions)
 	{
-		if (_MatchWeapon.Contains(clothName))
+		if (_MatchWeapon.Contains(weaponName))
 		{
 			for (int i = 0; i < _MatchWeaponPrefab.Count; i++)
 			{
 				// Weapon match prefabs are named "<weapon>+<slot>"; only the "LeftHand" slot is
 				// handled, so other slots are ignored silently.
-				if (clothName == _MatchWeaponPrefab[i].name.Split('+')[0])
+				if (weaponName == _MatchWeaponPrefab[i].name.Split('+')[0])
 				{
 					switch (_MatchWeaponPrefab[i].name.Split('+')[1])
 					{

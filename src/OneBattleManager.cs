@@ -49,7 +49,7 @@ public class OneBattleManager : MonoBehaviour
     bool _IsTime;
 
     //开火炮名称
-    private int _FireName = 10;
+    private int _GunNumber = 10;
 
     //开火次数
     private List<int> _GunNumList = new List<int>();
@@ -371,13 +371,13 @@ public class OneBattleManager : MonoBehaviour
         ProtocolBytes protocol = (ProtocolBytes)protocolBase;
         string protoName = protocol.GetString(start, ref start);
         int show = protocol.GetInt(start, ref start);
-        string losstar = protocol.GetString(start, ref start);
-        BattlePlayer player = _PlayerList[losstar];
+        string loserId = protocol.GetString(start, ref start);
+        BattlePlayer player = _PlayerList[loserId];
 
         // Only the loser's client tears down turrets, pools, the timer and the listeners. The
         // other client returns here with everything still registered. The Fight listener is kept
         // in both cases so RecFight can still leave the scene.
-        if (losstar!=GameMag._Instant._Id)
+        if (loserId!=GameMag._Instant._Id)
         {
 
             return;
@@ -713,26 +713,26 @@ public class OneBattleManager : MonoBehaviour
         ProtocolBytes protocol = (ProtocolBytes)protocolBase;
         string protoName = protocol.GetString(start, ref start);
         string id = protocol.GetString(start, ref start);
-        int isOwner = protocol.GetInt(start, ref start);
-        string binID = string.Empty;
+        int team = protocol.GetInt(start, ref start);
+        string bulletType = string.Empty;
         Vector3 bulletPos;
         bulletPos.x = protocol.GetFloat(start, ref start);
         bulletPos.y = protocol.GetFloat(start, ref start);
         bulletPos.z= protocol.GetFloat(start, ref start);
 
-        Vector3 targetPos;
+        Vector3 bulletRot;
 
-        targetPos.x = protocol.GetFloat(start, ref start);
-        targetPos.y = protocol.GetFloat(start, ref start);
-        targetPos.z = protocol.GetFloat(start, ref start);
-        // binID comes after the target position in the message, and the read order must follow it.
-        binID = protocol.GetString(start, ref start);
+        bulletRot.x = protocol.GetFloat(start, ref start);
+        bulletRot.y = protocol.GetFloat(start, ref start);
+        bulletRot.z = protocol.GetFloat(start, ref start);
+        // bulletType comes after the rotation in the message, and the read order must follow it.
+        bulletType = protocol.GetString(start, ref start);
         if (!_PlayerList.ContainsKey(id))
         {
             return;
         }
         BattlePlayer player = _PlayerList[id];
-        player._Player.OneNetShoot(bulletPos, targetPos, binID, isOwner, id);
+        player._Player.OneNetShoot(bulletPos, bulletRot, bulletType, team, id);
     }
 
     //收到减血的协议
@@ -741,19 +741,18 @@ public class OneBattleManager : MonoBehaviour
         int start = 0;
         ProtocolBytes protocol = (ProtocolBytes)protocolBase;
         string protoName = protocol.GetString(start, ref start);
+        string shooterId = protocol.GetString(start, ref start);
         string targetId = protocol.GetString(start, ref start);
-        string bulltletId = protocol.GetString(start, ref start);
-        float hp = protocol.GetFloat(start, ref start);
+        float damage = protocol.GetFloat(start, ref start);
 
-        // Both ids must be known or the hit is dropped. Damage is applied to the player under the
-        // second id, bulltletId.
-        if (!_PlayerList.ContainsKey(targetId) || !_PlayerList.ContainsKey(bulltletId))
+        // Both ids must be known or the hit is dropped.
+        if (!_PlayerList.ContainsKey(shooterId) || !_PlayerList.ContainsKey(targetId))
         {
             return;
         }
-        BattlePlayer player = _PlayerList[bulltletId];
+        BattlePlayer player = _PlayerList[targetId];
 
-        player._Player.NetDamage(hp);
+        player._Player.NetDamage(damage);
     }
     //创建物品
     void RecvBuildCreateItem(ProtocolBase protocolBase)
@@ -863,8 +862,8 @@ public class OneBattleManager : MonoBehaviour
         GameObject obj_1 = ObjectPool.GetInstance().SwpanObject(_obj, playerPos, Quaternion.Euler(playerRot));
         // Names run gun_10, gun_11, and so on. RecvDestroyFireGun finds a turret by this exact
         // name, so the format and counter must match what the server sends back.
-        obj_1.name = string.Format("{0}{1}", "gun_", _FireName);
-        _FireName++;
+        obj_1.name = string.Format("{0}{1}", "gun_", _GunNumber);
+        _GunNumber++;
         Debug.LogError("创建火炮***");
     }
 
@@ -883,10 +882,9 @@ public class OneBattleManager : MonoBehaviour
         int IsDie = protocol.GetInt(start, ref start);
         int dieValue = protocol.GetInt(start, ref start);
 
-          // This fourth int is a separate field from isOwner above. A value of 2 shows the local
-          // player's OnShowClickAgain prompt, and that happens before the id checks, so it also
-          // runs when the local player is the one who died.
-          int IsOwner = protocol.GetInt(start, ref start);//只有一方死亡
+          // 2 once every player has died. It shows the local player's OnShowClickAgain prompt, and
+          // that happens before the id checks, so it also runs when the local player is the one who died.
+          int allDead = protocol.GetInt(start, ref start);//只有一方死亡
 
 
  
@@ -894,7 +892,7 @@ public class OneBattleManager : MonoBehaviour
 
             foreach (var _Player in _PlayerList.Values)
             {
-                if(_Player._Player._Id == GameMag._Instant._Id && IsOwner == 2)
+                if(_Player._Player._Id == GameMag._Instant._Id && allDead == 2)
                 {
                     _Player._Player.OnShowClickAgain();
                 }

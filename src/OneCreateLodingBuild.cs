@@ -38,16 +38,16 @@ public class OneCreateLodingBuild : MonoBehaviour
 		ProtocolBytes protocol = (ProtocolBytes)bas;
 		// Same layout as the message: header string, count, then index, x, z per entry, read in
 		// this order.
-		int count = 0;
-        string _ = protocol.GetString(count, ref count);
+		int start = 0;
+        string _ = protocol.GetString(start, ref start);
 
-        int point = protocol.GetInt(count, ref count);
-		for (int j = 0; j < point; j++)
+        int buildCount = protocol.GetInt(start, ref start);
+		for (int j = 0; j < buildCount; j++)
 		{
-			int i = protocol.GetInt(count, ref count);
+			int i = protocol.GetInt(start, ref start);
 			Debug.LogWarning("i+ " + i);
-			float x = (float)protocol.GetInt(count, ref count);
-			float z = (float)protocol.GetInt(count, ref count);
+			float x = (float)protocol.GetInt(start, ref start);
+			float z = (float)protocol.GetInt(start, ref start);
 			Vector3 vt3 = new Vector3(x, 0f, z);
 			// The index is taken from the server and must fit the prefab array.
 			InstantiateBuild(obj[i], vt3);
@@ -106,12 +106,12 @@ public class OneCreateLodingBuild : MonoBehaviour
 	private void IsCreateBack(ProtocolBase protocolB)
 	{
 		ProtocolBytes protocol = (ProtocolBytes)protocolB;
-		int count = 0;
-        string s = protocol.GetString(count, ref count);
+		int start = 0;
+        string s = protocol.GetString(start, ref start);
 
-        int isAlso = protocol.GetInt(count,ref count);
+        int isCreated = protocol.GetInt(start,ref start);
 		// Only a reply of 0 makes this client ask the server to create the layout.
-		if (isAlso==0)
+		if (isCreated==0)
 		{
 			//创建建筑物
 			CreateBuildings();
@@ -133,9 +133,9 @@ public class OneCreateLodingBuild : MonoBehaviour
 	public void CreateBuildBack(ProtocolBase protocol)
 	{
 		ProtocolBytes _protocol = (ProtocolBytes)protocol;
-		int count = 0;
-        string s = _protocol.GetString(count, ref count);
-        int isFirst = _protocol.GetInt(count,ref count);
+		int start = 0;
+        string s = _protocol.GetString(start, ref start);
+        int isFirst = _protocol.GetInt(start,ref start);
 		if (isFirst==0)
 		{
 			//创建完成

@@ -79,15 +79,15 @@ public class Player : MonoBehaviour
 
     public void NetShoot(Vector3 pos, Vector3 rot,string bulletType,int team,string id)
     {
-        GameObject uSAR15Bullet = PrefableManager._Instance.LoadPrefabsBullet(bulletType);
-        GameObject bullet = Instantiate(uSAR15Bullet, pos, Quaternion.Euler(rot));
+        GameObject bulletPrefab = PrefableManager._Instance.LoadPrefabsBullet(bulletType);
+        GameObject bullet = Instantiate(bulletPrefab, pos, Quaternion.Euler(rot));
         bullet.GetComponent<BulletData>()._ID = id;
         bullet.GetComponent<BulletData>()._Team = team;
     }
     public void OneNetShoot(Vector3 pos, Vector3 rot, string bulletType, int team, string id)
     {
-        GameObject uSAR15Bullet = PrefableManager._Instance.LoadPrefabsBullet(bulletType);
-        GameObject bullet = Instantiate(uSAR15Bullet, pos, Quaternion.Euler(rot));
+        GameObject bulletPrefab = PrefableManager._Instance.LoadPrefabsBullet(bulletType);
+        GameObject bullet = Instantiate(bulletPrefab, pos, Quaternion.Euler(rot));
         bullet.GetComponent<BulletData>()._ID = id;
         // In this single-player path the bullet's team is fixed at 6 instead of the sender's team.
         bullet.GetComponent<BulletData>()._Team = 6;
@@ -665,8 +665,8 @@ public class Player : MonoBehaviour
         int start = 0;
         ProtocolBytes protocolBytes = (ProtocolBytes)protocol;
         string pname = protocolBytes.GetString(start, ref start);
-        string killerName = protocolBytes.GetString(start, ref start);
-        int timeoneToone = protocolBytes.GetInt(start, ref start);//关底时间
+        string deadId = protocolBytes.GetString(start, ref start);
+        int bestTime = protocolBytes.GetInt(start, ref start);//关底时间
         int getCoin = protocolBytes.GetInt(start, ref start);//个人获得金币数
         int missrangeNum = protocolBytes.GetInt(start, ref start);//个人擦弹数
         int onToOneRanking = protocolBytes.GetInt(start, ref start);//个人1vs1时候，关底玩家的牺牲排名
@@ -676,17 +676,17 @@ public class Player : MonoBehaviour
         if (gameMainPanel != null)
         {
             gameMainPanel.GetComponent<GameMainPanelLogic>()._IsTime = false;
-            int timetwo = gameMainPanel.GetComponent<GameMainPanelLogic>()._CountTime;
+            int countTime = gameMainPanel.GetComponent<GameMainPanelLogic>()._CountTime;
             // A new record is shown when this run's count time is higher than the time the server
             // returned.
-            if (timetwo > timeoneToone)
+            if (countTime > bestTime)
             {
                 gameMainPanel.GetComponent<GameMainPanelView>()._CtrlNewRecord.selectedIndex = 1;
             }
-            NetEvent._Instant.SendData("SetPlayerTime", timetwo);
+            NetEvent._Instant.SendData("SetPlayerTime", countTime);
 
             gameMainPanel.GetComponent<GameMainPanelView>()._CtrlTime.selectedIndex = 1;
-            if (killerName == _Id)
+            if (deadId == _Id)
             {
                 GameMainPanelManager._Instance.IsShowAgainGame(1, _MissRangeNum, _ItemNum, getCoin, missrangeNum);
             }
