@@ -14,10 +14,10 @@ public class AWPShoot : MonoBehaviour
     {
         _Weapon = GetComponent<Weapon>();
 
-        _Weapon._ShootLevell = new Weapon.Level1(ShootLevel1);
-        _Weapon._ShootLevel2 = new Weapon.Level2(ShootLevel2);
-        _Weapon._ShootLevel3 = new Weapon.Level3(ShootLevel3);
-        _Weapon._ShootLevelSuperBullet = new Weapon.LevelSuperBullet(ShootLevelSuperBullet);
+        _Weapon._ShootLevell = ShootLevel1;
+        _Weapon._ShootLevel2 = ShootLevel2;
+        _Weapon._ShootLevel3 = ShootLevel3;
+        _Weapon._ShootLevelSuperBullet = ShootLevelSuperBullet;
 
         _PlayerAM = GetComponent<AnimatorManager>();
     }

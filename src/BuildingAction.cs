@@ -122,7 +122,7 @@ public class BuildingAction : MonoBehaviour
 			//物体资源名字
 			string name = _TItemName[Random.Range(0, _TItemName.Length)];
 			//生成器spawm
-			NetEvent._Instant.SendData(new object[] { "BuildCreateItem",name,point.x,point.y,point.z,newPoint.x,newPoint.y,newPoint.z });
+			NetEvent._Instant.SendData("BuildCreateItem",name,point.x,point.y,point.z,newPoint.x,newPoint.y,newPoint.z);
 		}
 	}
 
@@ -155,7 +155,7 @@ public class BuildingAction : MonoBehaviour
 				{
 					string name = _SItemName[Random.Range(0, _SItemName.Length)];
 					Destroy(gameObject);
-					NetEvent._Instant.SendData(new object[] { "BuildCreateItem", name, point.x, point.y, point.z, newPoint.x, newPoint.y, newPoint.z });
+					NetEvent._Instant.SendData("BuildCreateItem", name, point.x, point.y, point.z, newPoint.x, newPoint.y, newPoint.z);
 				}
 			}
 			else
@@ -165,13 +165,13 @@ public class BuildingAction : MonoBehaviour
 				{
 					string name = _PItemName[Random.Range(0, _PItemName.Length)];
 					Destroy(gameObject);
-					NetEvent._Instant.SendData(new object[] { "BuildCreateItem", name, point.x, point.y, point.z, newPoint.x, newPoint.y, newPoint.z });
+					NetEvent._Instant.SendData("BuildCreateItem", name, point.x, point.y, point.z, newPoint.x, newPoint.y, newPoint.z);
 				}
 				else
 				{
 					string name = _SItemName[Random.Range(0, _SItemName.Length)];
 					Destroy(gameObject);
-					NetEvent._Instant.SendData(new object[] { "BuildCreateItem", name, point.x, point.y, point.z, newPoint.x, newPoint.y, newPoint.z });
+					NetEvent._Instant.SendData("BuildCreateItem", name, point.x, point.y, point.z, newPoint.x, newPoint.y, newPoint.z);
 				}
 			}
             

@@ -158,13 +158,13 @@ public class ClothPanelLogic : MonoBehaviour
     private void ChangeSkin(int itemindex)
     {
         string temp = ObjectsList._Instance.ChangeSkin(itemindex,_PlayerOptions);
-        NetEvent._Instant.SendData(new object[] { "PlayerSkin", temp });
+        NetEvent._Instant.SendData("PlayerSkin", temp);
     }
 
     private void ChangeFace(int itemindex)
     {
         string temp = ObjectsList._Instance.ChangeFace(itemindex,_PlayerOptions);
-        NetEvent._Instant.SendData(new object[] { "PlayerFace", temp });
+        NetEvent._Instant.SendData("PlayerFace", temp);
     }
     /// <summary>
     /// Picking hair also sends an empty hat, so hair and hat are never both worn.
@@ -172,8 +172,8 @@ public class ClothPanelLogic : MonoBehaviour
     private void ChangeHair(int itemindex)
     {
         string temp = ObjectsList._Instance.ChangeHair(itemindex,_PlayerOptions);
-        NetEvent._Instant.SendData(new object[] { "PlayerHair", temp });
-        NetEvent._Instant.SendData(new object[] { "PlayerHat", string.Empty });
+        NetEvent._Instant.SendData("PlayerHair", temp);
+        NetEvent._Instant.SendData("PlayerHat", string.Empty);
     }
 
     /// <summary>
@@ -182,15 +182,15 @@ public class ClothPanelLogic : MonoBehaviour
     private void ChangeHat(int itemindex)
     {
         string temp = ObjectsList._Instance.ChangeHat(itemindex,_PlayerOptions);
-        NetEvent._Instant.SendData(new object[] { "PlayerHat", temp });
-        NetEvent._Instant.SendData(new object[] { "PlayerOverHeadAcc", string.Empty });
-        NetEvent._Instant.SendData(new object[] { "PlayerHair", string.Empty });
+        NetEvent._Instant.SendData("PlayerHat", temp);
+        NetEvent._Instant.SendData("PlayerOverHeadAcc", string.Empty);
+        NetEvent._Instant.SendData("PlayerHair", string.Empty);
 
     }
     private void ChangeBackAcc(int itemindex)
     {
         string temp = ObjectsList._Instance.ChangeBackAcc(itemindex,_PlayerOptions);
-        NetEvent._Instant.SendData(new object[] { "PlayerBackAcc", temp });
+        NetEvent._Instant.SendData("PlayerBackAcc", temp);
     }
     /// <summary>
     /// An overhead accessory clears the hat, the same way hair does.
@@ -198,8 +198,8 @@ public class ClothPanelLogic : MonoBehaviour
     private void ChangeOverHeadAcc(int itemindex)
     {
         string temp = ObjectsList._Instance.ChangeOverHeadAcc(itemindex,_PlayerOptions);
-        NetEvent._Instant.SendData(new object[] { "PlayerOverHeadAcc", temp });
-        NetEvent._Instant.SendData(new object[] { "PlayerHat", string.Empty });
+        NetEvent._Instant.SendData("PlayerOverHeadAcc", temp);
+        NetEvent._Instant.SendData("PlayerHat", string.Empty);
 
     }
     private void ChangeArmRUAccAcc(int itemindex)

@@ -71,7 +71,7 @@ public class ClothPanelManager : MonoBehaviour {
 
     private void OnClickDownPart(int index,bool isclick)
     {
-        if (isclick == true)
+        if (isclick)
         {
             AudioManager._Instance.OnClickSoundEffect("Click");
         }

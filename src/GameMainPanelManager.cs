@@ -63,7 +63,7 @@ public class GameMainPanelManager : MonoBehaviour {
     public void OnAgainClick()
     {
         if(_IsComeAgain)
-        NetEvent._Instant.SendData(new object[] { "OneAgainGame" });
+        NetEvent._Instant.SendData("OneAgainGame");
     }
     //设置当前血量
     public void SetCurrentHp(Player player) {

@@ -56,7 +56,7 @@ public class LoginScene : MonoBehaviour {
     public IEnumerator  ShowVersionIE(int index)//版本号验证
     {
         yield return new WaitUntil(()=> {//等待过度动画播放完毕
-            return _FadeInOut.playing == false;
+            return !_FadeInOut.playing;
         });
         _ShowVersionCon.selectedIndex = index;
     }

@@ -9,7 +9,7 @@ public class MASASSExtraBullet : MonoBehaviour {
 	void Awake ()
     {
         // Registers OtherDamage as the hit callback that BulletData invokes on a target.
-        GetComponent<BulletData>()._OtherDamage = new BulletData.OtherDamage(OtherDamage);
+        GetComponent<BulletData>()._OtherDamage = OtherDamage;
 
     }
     private void OtherDamage(Transform otherPlayer)

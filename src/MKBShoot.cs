@@ -16,10 +16,10 @@ public class MKBShoot : MonoBehaviour
     void Start()
     {
         _Weapon = GetComponent<Weapon>();
-        _Weapon._ShootLevell = new Weapon.Level1(ShootLevel1);
-        _Weapon._ShootLevel2 = new Weapon.Level2(ShootLevel2);
-        _Weapon._ShootLevel3 = new Weapon.Level3(ShootLevel3);
-        _Weapon._ShootLevelSuperBullet = new Weapon.LevelSuperBullet(ShootLevelSuperBullet);
+        _Weapon._ShootLevell = ShootLevel1;
+        _Weapon._ShootLevel2 = ShootLevel2;
+        _Weapon._ShootLevel3 = ShootLevel3;
+        _Weapon._ShootLevelSuperBullet = ShootLevelSuperBullet;
         _PlayerAM = GetComponent<AnimatorManager>();
     }
 
@@ -31,7 +31,7 @@ public class MKBShoot : MonoBehaviour
     public void ShootLevel1(Transform pos,Quaternion qua)
     {
         // Same shared cooldown as the other levels, plus the super-attack lock.
-        if (Time.time - _ShootTime > _Weapon._Level1._ShootSpeed && _IsSuperTime == false)
+        if (Time.time - _ShootTime > _Weapon._Level1._ShootSpeed && !_IsSuperTime)
         {
             BulletManager._Instance.SendNetCreateObtject(_Weapon._Level1._BulletPre, pos.position, qua);
             _ShootTime = Time.time;
@@ -44,7 +44,7 @@ public class MKBShoot : MonoBehaviour
     /// </summary>
     public void ShootLevel2(Transform pos, Quaternion qua)
     {
-        if (Time.time - _ShootTime > _Weapon._Level2._ShootSpeed && _IsSuperTime == false)
+        if (Time.time - _ShootTime > _Weapon._Level2._ShootSpeed && !_IsSuperTime)
         {
             BulletManager._Instance.SendNetCreateObtject(_Weapon._Level2._BulletPre, pos.position, qua);
             _ShootTime = Time.time;
@@ -56,7 +56,7 @@ public class MKBShoot : MonoBehaviour
     /// </summary>
     public void ShootLevel3(Transform pos, Quaternion qua)
     {
-        if (Time.time - _ShootTime > _Weapon._Level3._ShootSpeed && _IsSuperTime == false)
+        if (Time.time - _ShootTime > _Weapon._Level3._ShootSpeed && !_IsSuperTime)
         {
             BulletManager._Instance.SendNetCreateObtject(_Weapon._Level3._BulletPre, pos.position, qua);
             _ShootTime = Time.time;

@@ -64,7 +64,7 @@ public class MainMenuPanelLogic : MonoBehaviour {
 
     public void ShowOptions(bool isShow)
     {
-        if (isShow==true)
+        if (isShow)
         {
             // Options index 4 shows the panel; index 0 hides it.
             FindObjectOfType<OptionsPanelManager>().ShowOptionsPanel(4);

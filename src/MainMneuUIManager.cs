@@ -92,7 +92,7 @@ public class MainMneuUIManager : MonoBehaviour
     /// </summary>
     public void ShowPlayer(bool isShow, int count,int posIndex)
     {
-        if (isShow == true)
+        if (isShow)
         {
             for (int i = 0; i < count; i++)
             {

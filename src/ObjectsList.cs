@@ -474,7 +474,7 @@ public class ObjectsList : MonoBehaviour
     {
         // The reply is handled asynchronously by BackPlayerSkin; "PlayerOutSkin" is the request
         // name the server answers.
-        NetEvent._Instant.SendData(new MsgDistribution.Delegate(BackPlayerSkin), new object[] { "PlayerOutSkin" });
+        NetEvent._Instant.SendData(BackPlayerSkin, "PlayerOutSkin");
 
     }
 

@@ -46,8 +46,8 @@ public class OneCreateLodingBuild : MonoBehaviour
 		{
 			int i = protocol.GetInt(start, ref start);
 			Debug.LogWarning("i+ " + i);
-			float x = (float)protocol.GetInt(start, ref start);
-			float z = (float)protocol.GetInt(start, ref start);
+			float x = protocol.GetInt(start, ref start);
+			float z = protocol.GetInt(start, ref start);
 			Vector3 vt3 = new Vector3(x, 0f, z);
 			// The index is taken from the server and must fit the prefab array.
 			InstantiateBuild(obj[i], vt3);
@@ -72,8 +72,8 @@ public class OneCreateLodingBuild : MonoBehaviour
 		int count = protocolBytes.GetInt(index,ref index);
 		for (int i = 0; i < count; i++)
 		{
-			float x = (float)protocolBytes.GetInt(index,ref index);
-			float z = (float)protocolBytes.GetInt(index,ref index);
+			float x = protocolBytes.GetInt(index,ref index);
+			float z = protocolBytes.GetInt(index,ref index);
 			Vector3 v = new Vector3(x, 0, z);
 			// Items are parented first and then placed by local position relative to this object.
 			_ItemPosition = Instantiate(Resources.Load("Prefabs/TheItem")) as GameObject;

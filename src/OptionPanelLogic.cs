@@ -56,11 +56,11 @@ public class OptionPanelLogic : MonoBehaviour {
         // One-battle mode tears down pooled objects and its timer once the server lets it leave.
         if (GameMag._Instant.IsUseOneBattleManager())
         {
-            NetEvent._Instant.SendData(new MsgDistribution.Delegate(OneLeaveFirghtBack), new object[] { "LeaveOneFirght" });
+            NetEvent._Instant.SendData(OneLeaveFirghtBack, "LeaveOneFirght");
         }
         else
         {
-            NetEvent._Instant.SendData(new MsgDistribution.Delegate(OnLeavFirghtBack), new object[] { "LeaveFirght" });
+            NetEvent._Instant.SendData(OnLeavFirghtBack, "LeaveFirght");
         }
     }
 

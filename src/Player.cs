@@ -161,22 +161,22 @@ public class Player : MonoBehaviour
         }
         if (this._IsKeyboardMove)
         {
-            if ((Input.GetKey("w") && Input.GetKey("d")))
+            if (Input.GetKey("w") && Input.GetKey("d"))
             {
                 Vector3 vector = new Vector3(1, 0, 1);
                 transform.Translate(vector.normalized * this._MoveSpeed * Time.deltaTime * this._PlayerState._BuffMoveSpeed);
             }
-            else if ((Input.GetKey("d") && Input.GetKey("s")))
+            else if (Input.GetKey("d") && Input.GetKey("s"))
             {
                 Vector3 vector = new Vector3(1, 0, -1);
                 transform.Translate(vector.normalized * this._MoveSpeed * Time.deltaTime * this._PlayerState._BuffMoveSpeed);
             }
-            else if ((Input.GetKey("a") && Input.GetKey("w")))
+            else if (Input.GetKey("a") && Input.GetKey("w"))
             {
                 Vector3 vector = new Vector3(-1, 0, 1);
                 transform.Translate(vector.normalized * this._MoveSpeed * Time.deltaTime * this._PlayerState._BuffMoveSpeed);
             }
-            else if ((Input.GetKey("s") && Input.GetKey("a")))
+            else if (Input.GetKey("s") && Input.GetKey("a"))
             {
                 Vector3 vector = new Vector3(-1, 0, -1);
                 transform.Translate(vector.normalized * this._MoveSpeed * Time.deltaTime * this._PlayerState._BuffMoveSpeed);
@@ -379,7 +379,7 @@ public class Player : MonoBehaviour
     private void PlayerMove()
     {
         // _IsMove is set by the joystick press events and cleared only by onMoveEnd.
-        if (this._IsMove == true && _PlayerState._IsCanMove)
+        if (this._IsMove && _PlayerState._IsCanMove)
         {
             if (!_PlayerState._IsOverSpeed)
             {
@@ -402,7 +402,7 @@ public class Player : MonoBehaviour
 
     private void PlayerRotation()
     {
-        if (this._IsRota == true && _PlayerState._IsCanRotation)
+        if (this._IsRota && _PlayerState._IsCanRotation)
         {
             // This blends halfway between the angle captured at the last stick event and the stick
             // target. The angle is stored when the stick moves, not updated every frame, so each
@@ -426,7 +426,7 @@ public class Player : MonoBehaviour
         {
             // Firing repeats every frame while the aim stick is held or has just been touched.
             // Fire rate is therefore left to the Weapon's ShootLeve methods.
-            if (_IsRota == true || _IsShoot == true)
+            if (_IsRota || _IsShoot)
             {
                 switch (_Level)
                 {
@@ -641,7 +641,7 @@ public class Player : MonoBehaviour
                         NetEvent._Instant.SendData("RoleDie");
                         break;
                     case "OneSampleScene":
-                        NetEvent._Instant.SendData(new MsgDistribution.Delegate(BackRoleDie), "OneToOneRoleDie");
+                        NetEvent._Instant.SendData(BackRoleDie, "OneToOneRoleDie");
                         break;
                     case "OneAndOneScene":
                         NetEvent._Instant.SendData("RoleDie");
@@ -1037,7 +1037,7 @@ public class Player : MonoBehaviour
         _FackPR.rotation = Quaternion.LerpUnclamped(ro, ro2, 0.5f);
         // When the player is not aiming, or in a 1v1 scene, the body faces the direction of
         // movement. Otherwise the aim joystick keeps control of facing.
-        if (GameObject.Find("OneToOne") != null || this._IsRota == false)
+        if (GameObject.Find("OneToOne") != null || !this._IsRota)
         {
             this._PlayerRotation.rotation = _FackPR.rotation;
         }
@@ -1062,7 +1062,7 @@ public class Player : MonoBehaviour
         if (_PlayerState._IsCanRotation && !_PlayerState._IsDie)
         {
             _Rota = _PlayerRotation.rotation;
-            _RotaFinal = Quaternion.LookRotation(new Vector3(axisHorizontal, 0, axisVertical)); ;
+            _RotaFinal = Quaternion.LookRotation(new Vector3(axisHorizontal, 0, axisVertical));
             this._IsRota = true;
         }
     }

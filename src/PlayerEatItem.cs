@@ -81,11 +81,11 @@ public class PlayerEatItem : MonoBehaviour
                 // it is; otherwise x and z are negated and a different message name is used.
                 if (Mathf.Sqrt(posChange.x*posChange.x+posChange.z*posChange.z) < 38)
                 {
-                    NetEvent._Instant.SendData(new object[] { "OneCollidePosition", collision.gameObject.GetComponent<Player>()._Id, posChange.x, posChange.y, posChange.z });
+                    NetEvent._Instant.SendData("OneCollidePosition", collision.gameObject.GetComponent<Player>()._Id, posChange.x, posChange.y, posChange.z);
                 }
                 else
                 {
-                    NetEvent._Instant.SendData(new object[] { "OneCollidePos", collision.gameObject.GetComponent<Player>()._Id, -posChange.x, posChange.y, -posChange.z });
+                    NetEvent._Instant.SendData("OneCollidePos", collision.gameObject.GetComponent<Player>()._Id, -posChange.x, posChange.y, -posChange.z);
                 }
             }
         }
@@ -135,7 +135,7 @@ public class PlayerEatItem : MonoBehaviour
         if (GameMag._Instant._ModelSceneName == "OneSampleScene")
         {
             SetItemLoader("NULL");
-            NetEvent._Instant.SendData(new object[] { "AddHp", 3, 0 });
+            NetEvent._Instant.SendData("AddHp", 3, 0);
         }
         else
         {
@@ -144,7 +144,7 @@ public class PlayerEatItem : MonoBehaviour
             if (_Player._PlayerHp <= _Player._Weapon._WeaponData._PlayerHp)
             {
                 SetItemLoader("NULL");
-                NetEvent._Instant.SendData(new object[] { "AddHp", 3, 0 });
+                NetEvent._Instant.SendData("AddHp", 3, 0);
             }
             else
             {

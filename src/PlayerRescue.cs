@@ -141,7 +141,7 @@ public class PlayerRescue : MonoBehaviour      // 玩家救援
     // 数据发送
     public void SendRescueCount(int count)
     {
-        NetEvent._Instant.SendData(new object[] { "SheduleRevive", count });
+        NetEvent._Instant.SendData("SheduleRevive", count);
     }
     // 数据接收
     public void ReceiveRescueCount(int count)

@@ -139,7 +139,7 @@ public class PrefableManager : MonoBehaviour
 	}
 
 
-    // /<summary> 加载皮肤预设置物体 </summary>
+    /// <summary> 加载皮肤预设置物体 </summary>
     // /<param name="name">角色的名称</param>
     // /<comment>创建父物体并修改初始状态</comment>
     public GameObject LoadPrefabsRoleMatchCloth(string name, Transform parent)
@@ -174,7 +174,7 @@ public class PrefableManager : MonoBehaviour
     {
         // The audio prefab is instantiated in the scene and stays there; the caller owns its
         // lifetime.
-        GameObject prefab = (GameObject)Instantiate(Resources.Load("Prefabs/Audio/"+ path)) as GameObject;
+        GameObject prefab = (GameObject)Instantiate(Resources.Load("Prefabs/Audio/"+ path));
         return prefab.GetComponent<AudioSource>();
     }
 

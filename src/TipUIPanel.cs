@@ -32,7 +32,7 @@ public class TipUIPanel : MonoBehaviour
             Destroy(_TipGO);
         }
         _TipGO =
-                Instantiate(_TipUIPanelPre) as GameObject;
+                Instantiate(_TipUIPanelPre);
         _TipText = _TipGO.GetComponent<UIPanel>().ui.GetChild("TipText").asLabel;
         _ShowTipCon = _TipGO.GetComponent<UIPanel>().ui.GetController("ShowTip");
 
@@ -57,7 +57,7 @@ public class TipUIPanel : MonoBehaviour
             Destroy(_TipGameGo);
         }
         _TipGameGo =
-                Instantiate(_TipUIPanelPre) as GameObject;
+                Instantiate(_TipUIPanelPre);
         _TipGameText = _TipGameGo.GetComponent<UIPanel>().ui.GetChild("TipGameT").asLabel;
         // Stops transition t0 from auto-playing on this copy before the text is set.
         _TipGameText.GetTransition("t0").autoPlay = false;
@@ -79,7 +79,7 @@ public class TipUIPanel : MonoBehaviour
             Destroy(_TipGameGo);
         }
         _TipGameGo =
-                Instantiate(_TipUIPanelPre) as GameObject;
+                Instantiate(_TipUIPanelPre);
         _TipGameText = _TipGameGo.GetComponent<UIPanel>().ui.GetChild("TipGameT").asLabel;
         _TipGameText.GetTransition("t0").autoPlay = false;
         _ShowTipCon = _TipGameGo.GetComponent<UIPanel>().ui.GetController("ShowTip");
