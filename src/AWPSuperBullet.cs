@@ -30,8 +30,7 @@ public class AWPSuperBullet : MonoBehaviour
     private void SetShootAudio()
     {
         if (string.IsNullOrEmpty(_BulletData._AudioShootName)) { return; }
-        GameObject obj = AudioManager._Instance.BattleSoundEffect(_BulletData._AudioShootName);
-        obj.transform.SetParent(transform);
+        AudioManager._Instance.BattleSoundEffect(_BulletData._AudioShootName).transform.SetParent(transform);
     }
 
     private void OnTriggerEnter(Collider other)

@@ -30,13 +30,13 @@ public class AnimatorManager : MonoBehaviour
 		_PlayerAni.SetFloat("Runs", _RunFloat);
 
 	}
-	public void RunAni(bool isTrue)
+	public void RunAni(bool isRunning)
 	{
-		_PlayerAni.SetBool("Run", isTrue);
+		_PlayerAni.SetBool("Run", isRunning);
 	}
-	public void DashAni(bool istrue)
+	public void DashAni(bool isDashing)
 	{
-		_PlayerAni.SetBool("Dash", istrue);
+		_PlayerAni.SetBool("Dash", isDashing);
 
 	}
 	public void ShootAni(float attackFloat,float speed)

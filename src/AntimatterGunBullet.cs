@@ -17,15 +17,15 @@ public class AntimatterGunBullet : MonoBehaviour
     {
         if (other.gameObject.layer == 11)
         {
-            BulletData _OtherBulletData = other.GetComponent<BulletData>();
+            BulletData otherBulletData = other.GetComponent<BulletData>();
             // Super-level bullets pass through untouched.
-            if (_OtherBulletData._BulletLevelType == BulletLevelType.LevelSuper) return;
-            if (_OtherBulletData._Team != this._BulletData._Team)
+            if (otherBulletData._BulletLevelType == BulletLevelType.LevelSuper) return;
+            if (otherBulletData._Team != this._BulletData._Team)
             {
-                float newDamage = _OtherBulletData._Damage - _BulletData._Damage;
+                float newDamage = otherBulletData._Damage - _BulletData._Damage;
                 if (newDamage > 0)
                 {
-                    _OtherBulletData._Damage = newDamage;
+                    otherBulletData._Damage = newDamage;
                     Destroy(this.gameObject);
                 }
                 else if (newDamage < 0)

@@ -34,8 +34,7 @@ public class AntimatterGunSuperBullet : MonoBehaviour
     private void SetShootAudio()
     {
         if (string.IsNullOrEmpty(_BulletData._AudioShootName)) { return; }
-        GameObject obj = AudioManager._Instance.BattleSoundEffect(_BulletData._AudioShootName);
-        obj.transform.position = transform.position;
+        AudioManager._Instance.BattleSoundEffect(_BulletData._AudioShootName).transform.position = transform.position;
     }
 
     private void Update()
@@ -69,10 +68,10 @@ public class AntimatterGunSuperBullet : MonoBehaviour
         // here.
         if (other.gameObject.layer == 11)
         {
-            BulletData ano_data = other.GetComponent<BulletData>();
-            if (ano_data._BulletLevelType != BulletLevelType.LevelSuper)
+            BulletData otherBulletData = other.GetComponent<BulletData>();
+            if (otherBulletData._BulletLevelType != BulletLevelType.LevelSuper)
             {
-                _InBullet.Add(ano_data._BulletType);
+                _InBullet.Add(otherBulletData._BulletType);
                 Destroy(other.gameObject); 
             }
         }

@@ -9,7 +9,7 @@ public class ArcherShoot : MonoBehaviour
     private Weapon _Weapon;
     private float _ShootTime;
     private AnimatorManager _PlayerAM;
-    private Vector3 _QuaNew;
+    private Vector3 _FirstShotEuler;
 
     // Use this for initialization
     void Start()
@@ -42,10 +42,10 @@ public class ArcherShoot : MonoBehaviour
         if (Time.time - _ShootTime > _Weapon._Level2._ShootSpeed)
         {
             // Two shots at -15 and +15 degrees around the aim direction.
-            _QuaNew = qua.eulerAngles + new Vector3(0, -15, 0);
+            _FirstShotEuler = qua.eulerAngles + new Vector3(0, -15, 0);
             for (int i = 0; i < 2; i++)
             {
-                BulletManager._Instance.SendNetCreateObtject(_Weapon._Level2._BulletPre, pos.position, Quaternion.Euler(_QuaNew + new Vector3(0, 30 * i, 0)));
+                BulletManager._Instance.SendNetCreateObtject(_Weapon._Level2._BulletPre, pos.position, Quaternion.Euler(_FirstShotEuler + new Vector3(0, 30 * i, 0)));
             }
             _PlayerAM.ShootAni(_Weapon._Level2._AniAttacks, _Weapon._Level2._ShootAniSpeed);
             _ShootTime = Time.time;
@@ -57,10 +57,10 @@ public class ArcherShoot : MonoBehaviour
         if (Time.time - _ShootTime > _Weapon._Level3._ShootSpeed)
         {
             // Three shots at -30, 0 and +30 degrees, spaced 30 apart.
-            _QuaNew = qua.eulerAngles + new Vector3(0, -30, 0);
+            _FirstShotEuler = qua.eulerAngles + new Vector3(0, -30, 0);
             for (int i = 0; i < 3; i++)
             {
-                BulletManager._Instance.SendNetCreateObtject(_Weapon._Level3._BulletPre, pos.position, Quaternion.Euler(_QuaNew + new Vector3(0, 30 * i, 0)));
+                BulletManager._Instance.SendNetCreateObtject(_Weapon._Level3._BulletPre, pos.position, Quaternion.Euler(_FirstShotEuler + new Vector3(0, 30 * i, 0)));
             }
             _PlayerAM.ShootAni(_Weapon._Level3._AniAttacks, _Weapon._Level3._ShootAniSpeed);
             _ShootTime = Time.time;

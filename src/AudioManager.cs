@@ -84,15 +84,15 @@ public class AudioManager : MonoBehaviour {
     /// <returns></returns>
     public GameObject BackGroundSound(string clipName) {
         var clip= Resources.Load("Audio/BackGroundBGM/" + clipName, typeof(AudioClip)) as AudioClip;
-        AudioSource _asctemp = PrefableManager._Instance.LoadPrefabsAudioSource("BGM");
-        _asctemp.clip = clip;
-        _asctemp.volume = _BGMVolume * _MainVolume;
-        _asctemp.Play();
+        AudioSource source = PrefableManager._Instance.LoadPrefabsAudioSource("BGM");
+        source.clip = clip;
+        source.volume = _BGMVolume * _MainVolume;
+        source.Play();
         // Loop is set after Play, which still takes effect because looping is read while the
         // source plays.
-        _asctemp.loop = true;
-        _asctemp.gameObject.transform.SetParent(this.transform);
-        return _asctemp.gameObject;
+        source.loop = true;
+        source.gameObject.transform.SetParent(this.transform);
+        return source.gameObject;
     }
     /// <summary>
     /// 角色移点音效
@@ -124,17 +124,17 @@ public class AudioManager : MonoBehaviour {
     /// <param name="clipName"></param>
     public GameObject BattleSoundEffect(string clipName) {
         AudioClip clip = PrefableManager._Instance.LoadPrefabsAudioClip(clipName);
-        AudioSource _asc = PrefableManager._Instance.LoadPrefabsAudioSource("AudioSource");
-        _asc.volume = _EffectVolume * _MainVolume;
-        _asc.PlayOneShot(clip);      
+        AudioSource source = PrefableManager._Instance.LoadPrefabsAudioSource("AudioSource");
+        source.volume = _EffectVolume * _MainVolume;
+        source.PlayOneShot(clip);      
         if(clip==null)
         {
             Debug.LogError(clipName + "==" + "Null");
         }
-        if (_asc == null) {
-            Debug.LogError(_asc + "==" + "Null");
+        if (source == null) {
+            Debug.LogError(source + "==" + "Null");
         }
-        return _asc.gameObject;
+        return source.gameObject;
     }
     /// <summary>
     /// 局外技能(非视频或UI固定音效)
@@ -142,16 +142,16 @@ public class AudioManager : MonoBehaviour {
     /// <param name="clipName"></param>
     public GameObject OnClickSoundEffect(string clipName) {
         AudioClip clip = PrefableManager._Instance.LoadPrefabsAudioClip(clipName);
-        AudioSource _asc = PrefableManager._Instance.LoadPrefabsAudioSource("AudioSource2D");
-        _asc.volume = _EffectVolume * _MainVolume;
-        _asc.PlayOneShot(clip);
+        AudioSource source = PrefableManager._Instance.LoadPrefabsAudioSource("AudioSource2D");
+        source.volume = _EffectVolume * _MainVolume;
+        source.PlayOneShot(clip);
         if (clip == null) {
             Debug.LogError(clipName + "==" + "Null");
         }
-        if (_asc == null) {
-            Debug.LogError(_asc + "==" + "Null");
+        if (source == null) {
+            Debug.LogError(source + "==" + "Null");
         }
-        return _asc.gameObject;
+        return source.gameObject;
     }
     /// <summary>
     /// 是否战斗场景

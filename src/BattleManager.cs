@@ -72,14 +72,12 @@ public class BattleManager : MonoBehaviour
 
         int start = 0;
         ProtocolBytes protocol = (ProtocolBytes)protocolBase;
-        string endPort = protocol.GetString(start, ref start);
+        string protoName = protocol.GetString(start, ref start);
 
         int winningTeam = protocol.GetInt(start, ref start);
 
-        string thisid = GameMag._Instant._Id;
-
         // The indexer throws KeyNotFoundException if the local id was never created by CreateRole.
-        BattlePlayer thisplayer = _PlayerList[thisid];
+        BattlePlayer thisplayer = _PlayerList[GameMag._Instant._Id];
 
         // Camp equal to the winning team means our side won. ShowResult gets 1 for a win and 2 for
         // a loss.
@@ -184,7 +182,7 @@ public class BattleManager : MonoBehaviour
         Vector3 tmprotation = new Vector3(0, 0, 0);
 
         ProtocolBytes protocol = (ProtocolBytes)protocolBase;
-        string endPort = protocol.GetString(start, ref start);
+        string protoName = protocol.GetString(start, ref start);
         // Each Get call advances start, so fields must be read in exactly the server's order. One
         // misread shifts every later field.
         int count = protocol.GetInt(start, ref start);
@@ -274,8 +272,7 @@ public class BattleManager : MonoBehaviour
             
             //设置摄像机
             CamerManager tempCam = Camera.main.gameObject.GetComponent<CamerManager>();
-            GameObject temptarget = tempBPlayer._Player.gameObject;
-            tempCam.SetTarget(temptarget);
+            tempCam.SetTarget(tempBPlayer._Player.gameObject);
 
         }
         else

@@ -118,11 +118,11 @@ public class BuildingAction : MonoBehaviour
 			float z = transform.position.z + Random.Range(1, 2);
 			Vector3 point = new Vector3(x, y, z);
 			//角度去 x
-			Vector3 newPoint= this.transform.eulerAngles;
+			Vector3 angles= this.transform.eulerAngles;
 			//物体资源名字
-			string name = _TItemName[Random.Range(0, _TItemName.Length)];
+			string itemName = _TItemName[Random.Range(0, _TItemName.Length)];
 			//生成器spawm
-			NetEvent._Instant.SendData("BuildCreateItem",name,point.x,point.y,point.z,newPoint.x,newPoint.y,newPoint.z);
+			NetEvent._Instant.SendData("BuildCreateItem",itemName,point.x,point.y,point.z,angles.x,angles.y,angles.z);
 		}
 	}
 
@@ -142,7 +142,7 @@ public class BuildingAction : MonoBehaviour
 		if (isDrop)
 		{
 			Vector3 point = this.transform.position;
-			Vector3 newPoint = this.transform.eulerAngles;
+			Vector3 angles = this.transform.eulerAngles;
 			// The building goes on every client; only the hitter's client asks for the drop.
 			Destroy(gameObject);
 			if (id != GameMag._Instant._Id)
@@ -153,9 +153,9 @@ public class BuildingAction : MonoBehaviour
 			{
 				if (Sys._Instance.IsDropItem(0.15f))
 				{
-					string name = _SItemName[Random.Range(0, _SItemName.Length)];
+					string itemName = _SItemName[Random.Range(0, _SItemName.Length)];
 					Destroy(gameObject);
-					NetEvent._Instant.SendData("BuildCreateItem", name, point.x, point.y, point.z, newPoint.x, newPoint.y, newPoint.z);
+					NetEvent._Instant.SendData("BuildCreateItem", itemName, point.x, point.y, point.z, angles.x, angles.y, angles.z);
 				}
 			}
 			else
@@ -163,15 +163,15 @@ public class BuildingAction : MonoBehaviour
 				// In this mode 70% of drops use a _PItemName item and 30% a _SItemName item.
 				if (Sys._Instance.IsDropItem(0.7f))
 				{
-					string name = _PItemName[Random.Range(0, _PItemName.Length)];
+					string itemName = _PItemName[Random.Range(0, _PItemName.Length)];
 					Destroy(gameObject);
-					NetEvent._Instant.SendData("BuildCreateItem", name, point.x, point.y, point.z, newPoint.x, newPoint.y, newPoint.z);
+					NetEvent._Instant.SendData("BuildCreateItem", itemName, point.x, point.y, point.z, angles.x, angles.y, angles.z);
 				}
 				else
 				{
-					string name = _SItemName[Random.Range(0, _SItemName.Length)];
+					string itemName = _SItemName[Random.Range(0, _SItemName.Length)];
 					Destroy(gameObject);
-					NetEvent._Instant.SendData("BuildCreateItem", name, point.x, point.y, point.z, newPoint.x, newPoint.y, newPoint.z);
+					NetEvent._Instant.SendData("BuildCreateItem", itemName, point.x, point.y, point.z, angles.x, angles.y, angles.z);
 				}
 			}
             

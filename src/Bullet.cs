@@ -53,8 +53,7 @@ public class Bullet : MonoBehaviour
     private void SetShootAudio()
     {
         if (string.IsNullOrEmpty(_BulletData._AudioShootName)) { return; }
-        GameObject obj = AudioManager._Instance.BattleSoundEffect(_BulletData._AudioShootName);
-        obj.transform.position = transform.position;
+        AudioManager._Instance.BattleSoundEffect(_BulletData._AudioShootName).transform.position = transform.position;
     }
 
     private void OnTriggerEnter(Collider other)

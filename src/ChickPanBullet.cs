@@ -37,24 +37,23 @@ public class ChickPanBullet : MonoBehaviour
     private void SetShootAudio()
     {
         if (string.IsNullOrEmpty(_BulletData._AudioShootName)) { return; }
-        GameObject obj = AudioManager._Instance.BattleSoundEffect(_BulletData._AudioShootName);
-        obj.transform.position = transform.position;
+        AudioManager._Instance.BattleSoundEffect(_BulletData._AudioShootName).transform.position = transform.position;
     }
 
     private void OnTriggerEnter(Collider other)
     {
         if (other.gameObject.layer == 11)
         {
-            BulletData ano_data = other.GetComponent<BulletData>();
-            if (ano_data != null)
+            BulletData otherBulletData = other.GetComponent<BulletData>();
+            if (otherBulletData != null)
             {
                 // Super bullets and own-team bullets are never reflected.
-                if (ano_data._Team != _BulletData._Team && ano_data._BulletLevelType != BulletLevelType.LevelSuper)
+                if (otherBulletData._Team != _BulletData._Team && otherBulletData._BulletLevelType != BulletLevelType.LevelSuper)
                 {
-                    Vector3 dirNormal = other.transform.position - transform.position;
-                    float ani_Angle = Vector3.Angle(dirNormal, transform.forward);
+                    Vector3 toTarget = other.transform.position - transform.position;
+                    float angle = Vector3.Angle(toTarget, transform.forward);
                     // Cone test: with _Angle 60 a target up to 60 degrees off forward is affected.
-                    if (ani_Angle <= _Angle)
+                    if (angle <= _Angle)
                     {
                         // Reflected bullet flies back along the reverse of its heading, rotated
                         // 180 degrees.
@@ -63,7 +62,7 @@ public class ChickPanBullet : MonoBehaviour
                         // original.
                         if (_BulletData._ID == GameMag._Instant._Id)
                         {
-                            BulletManager._Instance.SendNetCreateObtject(ano_data._BulletType, other.transform.position, qua);
+                            BulletManager._Instance.SendNetCreateObtject(otherBulletData._BulletType, other.transform.position, qua);
                         }
                         Destroy(other.gameObject);
                     }
@@ -77,9 +76,9 @@ public class ChickPanBullet : MonoBehaviour
 
             if (other_player._Team != _BulletData._Team && !other_player._PlayerState._IsDie && !other_player._PlayerState._IsCollisionBullet)
             {
-                Vector3 dirNormal = other.transform.position - transform.position;
-                float ani_Angle = Vector3.Angle(dirNormal, transform.forward);
-                if (ani_Angle <= _Angle)
+                Vector3 toTarget = other.transform.position - transform.position;
+                float angle = Vector3.Angle(toTarget, transform.forward);
+                if (angle <= _Angle)
                 {
                     AudioManager._Instance.BattleSoundEffect(_BulletData._AudioAttackName).transform.position = other_player.transform.position;
                     BulletManager._Instance.PlayerDamage(_BulletData, other_player, _BulletData._Damage);
@@ -92,9 +91,9 @@ public class ChickPanBullet : MonoBehaviour
             BuildingAction build = other.GetComponent<BuildingAction>();
             if (!build._IsDie)
             {
-                Vector3 dirNormal = other.transform.position - transform.position;
-                float ani_Angle = Vector3.Angle(dirNormal, transform.forward);
-                if (ani_Angle <= _Angle)
+                Vector3 toTarget = other.transform.position - transform.position;
+                float angle = Vector3.Angle(toTarget, transform.forward);
+                if (angle <= _Angle)
                 {
                     AudioManager._Instance.BattleSoundEffect(_BulletData._AudioAttackName).transform.position = build.transform.position;
                     BulletManager._Instance.BuildDamage(_BulletData, build, _BulletData._ID);

@@ -152,7 +152,7 @@ public class ClothPanelLogic : MonoBehaviour
     /// </summary>
     private void ChangeWeapon(int itemindex)
     {
-        string temp = ObjectsList._Instance.ChangeWeapon(itemindex,_PlayerOptions);
+        ObjectsList._Instance.ChangeWeapon(itemindex,_PlayerOptions);
     }
 
     private void ChangeSkin(int itemindex)

@@ -33,14 +33,14 @@ public class ClothPanelManager : MonoBehaviour {
         {
             // Copied into a local so each lambda keeps its own index, not the loop variable's
             // final value.
-            int JJ=i;
-             _View._Btn[i].onClick.Add(() => { OnClickDownPart(JJ,true); });
+            int index=i;
+             _View._Btn[i].onClick.Add(() => { OnClickDownPart(index,true); });
         }
         SetPartList();
         for(int i=0;i<_View._PartBtn.Length;i++)
         {
-            int JJ=i;
-            _View._PartBtn[i].onClick.Add(() => { OnClickPart(JJ); });
+            int index=i;
+            _View._PartBtn[i].onClick.Add(() => { OnClickPart(index); });
         }
     }
 

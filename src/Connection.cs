@@ -50,7 +50,7 @@ public class Connection
             _Socket.Connect(host, port);
 
             //Receive
-            _Socket.BeginReceive(_ReadBuff, _BuffCount, BUFFER_SIZE - _BuffCount, 0, ReceiveCb, _ReadBuff);
+            _Socket.BeginReceive(_ReadBuff, _BuffCount, BUFFER_SIZE - _BuffCount, SocketFlags.None, ReceiveCb, _ReadBuff);
 
             Debug.Log("[连接成功]");
 
@@ -105,7 +105,7 @@ public class Connection
 
             // Re-armed only after ProcessData has moved leftover bytes to the front, so the free
             // space is BUFFER_SIZE - _BuffCount.
-            _Socket.BeginReceive(_ReadBuff, _BuffCount, BUFFER_SIZE - _BuffCount, 0, ReceiveCb, _ReadBuff);
+            _Socket.BeginReceive(_ReadBuff, _BuffCount, BUFFER_SIZE - _BuffCount, SocketFlags.None, ReceiveCb, _ReadBuff);
         }
         catch (Exception e)
         {
@@ -238,9 +238,7 @@ public class Connection
             if (Time.time - _LastTickTime > _HeartBeatTime)
             {
                 //Send Heart Message
-                ProtocolBase protocol = NetMgr.GetHeatBeatProtocol();
-
-                Send(protocol);
+                Send(NetMgr.GetHeatBeatProtocol());
 
                 _LastTickTime = Time.time;
             }

@@ -33,11 +33,11 @@ public class CreateLodingBuild : MonoBehaviour
 		NetMgr._SrvConn._MsgDist.DelListenter("BuildBigTree", RecvCreateBigTree);
 		CreateBuild(_TreeBuildPre,protocolBase);
 	}
-	public void CreateBuild(GameObject[] obj,ProtocolBase bas)
+	public void CreateBuild(GameObject[] obj,ProtocolBase protocolBase)
 	{
 		// Layout: a string header, a count, then per entry a prefab index and integer x and z; y
 		// is always 0.
-		ProtocolBytes protocol =(ProtocolBytes) bas;
+		ProtocolBytes protocol =(ProtocolBytes) protocolBase;
 		int start = 0;
         string _ = protocol.GetString(start, ref start);
         int buildCount = protocol.GetInt(start, ref start);
@@ -47,9 +47,8 @@ public class CreateLodingBuild : MonoBehaviour
 			Debug.LogWarning("i+ " + i);
 			float x = protocol.GetInt(start, ref start);
 			float z = protocol.GetInt(start, ref start);
-			Vector3 vt3 = new Vector3(x, 0f, z);
 			// The index comes from the server and must lie within the prefab array.
-			InstantiateBuild(obj[i],vt3);
+			InstantiateBuild(obj[i], new Vector3(x, 0f, z));
 			// The loop index keeps names unique within one prefab set.
 			_BuildGO.name = obj[i].name + "," + j;
 		}

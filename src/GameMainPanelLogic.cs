@@ -137,8 +137,8 @@ public class GameMainPanelLogic : MonoBehaviour {
     }
 
     //确认 - false，取消 - true
-    public void IsConform(bool istrue) {
-        _IsCancel = istrue;
+    public void IsConform(bool isCancel) {
+        _IsCancel = isCancel;
     }
 
     //1 胜利，2 失败

@@ -116,9 +116,7 @@ public class GameMainPanelManager : MonoBehaviour {
 
     //返回头像编号
     public string ReturnHeadIndex() {
-        string reternStr=_Logic.ReturnHeadIndex(_View._FriendHBtn, _View._EnemyHBtn);
-
-        return reternStr;
+        return _Logic.ReturnHeadIndex(_View._FriendHBtn, _View._EnemyHBtn);
     }
 
     //返回取消为真
@@ -131,8 +129,8 @@ public class GameMainPanelManager : MonoBehaviour {
     }
 
     //点击发射技能 , 确认  -  false， 取消 - true
-    public void IsConform(bool istrue) {
-        _Logic.IsConform(istrue);
+    public void IsConform(bool isCancel) {
+        _Logic.IsConform(isCancel);
     }
 
     //显示结果

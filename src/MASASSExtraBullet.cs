@@ -18,7 +18,6 @@ public class MASASSExtraBullet : MonoBehaviour {
         if (otherPlayer.tag == "Player" && _KeepTime != 0)
         {
             Player player = otherPlayer.GetComponent<Player>();
-            string _key = "MASASS" + player._Id;
             BulletManager._Instance.SpeedBuff(player, "MASASS", _SpeedValue, _KeepTime);
 
         }

@@ -47,10 +47,10 @@ public class MASASSuperBullet : MonoBehaviour {
     {
         if (other.gameObject.layer == 11)
         {
-            BulletData bk = other.GetComponent<BulletData>();
+            BulletData otherBulletData = other.GetComponent<BulletData>();
 
             // Only shots that carry BulletData and belong to the other team are blocked.
-            if (bk != null && bk._Team != _BulletData._Team)
+            if (otherBulletData != null && otherBulletData._Team != _BulletData._Team)
             {
                 //碰撞点到自己的向量
                 Vector3 a = other.transform.position - this.transform.position;

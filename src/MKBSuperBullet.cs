@@ -101,48 +101,48 @@ public class MKBSuperBullet : MonoBehaviour {
 
     }
     /// <summary>
-    /// Picks the side (num = +1 or -1) to throw the player toward, based on where the strike met
+    /// Picks the side (side = +1 or -1) to throw the player toward, based on where the strike met
     /// them and which side of ComParePos the strike sits on.
     /// </summary>
     private void JudeCollisionPoint(Player beAttackPlayer, Transform thisTrans)
     {
 
         Transform player = beAttackPlayer.transform;//得到玩家延伸带最前端   
-        Vector3 _FrontPos;
-        float num;
-        Vector3 _CollPos = _ColliPoint[beAttackPlayer];//获得插入角色的坐标点
-        Vector3 _CompareValue = _CollPos - player.position;//插入点的坐标
+        Vector3 targetPos;
+        float side;
+        Vector3 crossPoint = _ColliPoint[beAttackPlayer];//获得插入角色的坐标点
+        Vector3 toCrossPoint = crossPoint - player.position;//插入点的坐标
         // When the crossing point coincides with the player in xz, the default is the positive
         // side.
-        if (_CompareValue.z != 0 || _CompareValue.x != 0)
+        if (toCrossPoint.z != 0 || toCrossPoint.x != 0)
         {
-            if (Mathf.Abs(_CompareValue.z) >= Mathf.Abs(_CompareValue.x))
+            if (Mathf.Abs(toCrossPoint.z) >= Mathf.Abs(toCrossPoint.x))
             {
-                num = Mathf.Sign(_CompareValue.z);//符号
+                side = Mathf.Sign(toCrossPoint.z);//符号
                 if (thisTrans.position.x >= _ComParePos.position.x)
                 {
-                    num = -num;
+                    side = -side;
                 }
             }
             else
             {
-                num = -Mathf.Sign(_CompareValue.x);
+                side = -Mathf.Sign(toCrossPoint.x);
                 if (thisTrans.position.z >= _ComParePos.position.z)
                 {
-                    num = -num;
+                    side = -side;
                 }
             }
         }
         else
         {
-            num = 1;
+            side = 1;
         }
       
         // Target = player xz moved _Length sideways along this strike's right axis, lifted to
         // _Height.
-        _FrontPos = (thisTrans.rotation) * (new Vector3(_Length * num, 0, 0)) + new Vector3(player.position.x, _Height, player.position.z);
+        targetPos = (thisTrans.rotation) * (new Vector3(_Length * side, 0, 0)) + new Vector3(player.position.x, _Height, player.position.z);
        //判断是否超出范围
-        float m_Dis = Vector3.Distance(_FrontPos, new Vector3(0, _FrontPos.y, 0));
+        float m_Dis = Vector3.Distance(targetPos, new Vector3(0, targetPos.y, 0));
         // Example: with _MaxDis 40 and the target at 45 from the origin, dis = 45 - 39 = 6 and the
         // offset shrinks from 15 to 9.
         if (m_Dis >= _MaxDis)
@@ -150,11 +150,11 @@ public class MKBSuperBullet : MonoBehaviour {
             //多余的距离
             float dis = m_Dis - (_MaxDis - 1);
             //从新设置在范围之内的点
-            _FrontPos = (thisTrans.rotation) * (new Vector3((_Length - dis) * num, 0, 0)) + new Vector3(player.position.x, _Height, player.position.z);
+            targetPos = (thisTrans.rotation) * (new Vector3((_Length - dis) * side, 0, 0)) + new Vector3(player.position.x, _Height, player.position.z);
         }
 
-        // BulletManager performs the launch toward _FrontPos.
-        BulletManager._Instance.MKBDiaup(beAttackPlayer, _FrontPos, _BulletData);
+        // BulletManager performs the launch toward targetPos.
+        BulletManager._Instance.MKBDiaup(beAttackPlayer, targetPos, _BulletData);
 
     }
 }

@@ -22,8 +22,8 @@ public class MainMenuPanelManager : MonoBehaviour {
 
         for (int i=0;i<_View._MainBtn.Length;i++)
         {
-            int JJ = i;
-            _View._MainBtn[i].onClick.Add(() => { OnClickMainBtn(JJ); });
+            int index = i;
+            _View._MainBtn[i].onClick.Add(() => { OnClickMainBtn(index); });
             // A second handler on the same button plays the click sound, separate from the action.
             _View._MainBtn[i].onClick.Add(OnClickAudio);
 

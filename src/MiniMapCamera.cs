@@ -9,7 +9,6 @@ public class MiniMapCamera : MonoBehaviour
 	{
 		if (other.tag == "Player")
 		{
-			Player play = other.GetComponent<Player>();
 			other.GetComponent<MiniMapHeadSign>()._IsShowOnMiniMap = false;
 		}
 		
@@ -18,7 +17,6 @@ public class MiniMapCamera : MonoBehaviour
 	{
 		if (other.tag == "Player")
 		{
-			Player play = other.GetComponent<Player>();
 			other.GetComponent<MiniMapHeadSign>()._IsShowOnMiniMap = true;
 		}
 	}

@@ -31,7 +31,7 @@ public class ObjectPool : MonoBehaviour    // 对象池
     }
 
     // 对象池生成物品
-    public GameObject SwpanObject(GameObject gameObject, Vector3 pos, Quaternion rot)
+    public GameObject SwpanObject(GameObject prefab, Vector3 pos, Quaternion rot)
     {
         // The prefab argument is only used when the pool is empty, so a reused object may not
         // match it.
@@ -46,15 +46,15 @@ public class ObjectPool : MonoBehaviour    // 对象池
         }
         else
         {
-            return Instantiate(gameObject, pos, rot);            // 无则新建
+            return Instantiate(prefab, pos, rot);            // 无则新建
         }
     }
 
     // 对象池销毁物体
-    public void DestoryObject(GameObject gameObject)               // 对象池销毁
+    public void DestoryObject(GameObject go)               // 对象池销毁
     {
-        gameObject.SetActive(false);
-        _Pools.Add(gameObject);
+        go.SetActive(false);
+        _Pools.Add(go);
     }
 
     // 对象池全部销毁

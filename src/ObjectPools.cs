@@ -34,7 +34,7 @@ public class ObjectPools : MonoBehaviour    // 对象池
     }
 
     // 对象池生成物品
-    public GameObject SwpanObject(GameObject gameObject, Vector3 pos, Quaternion rot, int index)
+    public GameObject SwpanObject(GameObject prefab, Vector3 pos, Quaternion rot, int index)
     {
         int i = index;
         if (_Pools.ContainsKey(i) && _Pools[i].Count>0)
@@ -48,7 +48,7 @@ public class ObjectPools : MonoBehaviour    // 对象池
         }
         else
         {
-            GameObject go = Instantiate(gameObject, pos, rot);            // 无则新建
+            GameObject go = Instantiate(prefab, pos, rot);            // 无则新建
             // The name is set to the index, and DestoryObject parses it back, so renaming a
             // spawned object breaks its return.
             go.name = i.ToString();
@@ -57,22 +57,22 @@ public class ObjectPools : MonoBehaviour    // 对象池
     }
 
     // 对象池销毁物体
-    public void DestoryObject(GameObject gameObject)               // 对象池销毁
+    public void DestoryObject(GameObject go)               // 对象池销毁
     {
-        gameObject.SetActive(false);
+        go.SetActive(false);
         // int.Parse throws when the name is not a number, for example for an object not created by
         // SwpanObject here.
-        int i = int.Parse(gameObject.name);
+        int i = int.Parse(go.name);
         if (!_Pools.ContainsKey(i))
         {
             _Pools.Add( i, new List<GameObject>());
         }
-        _Pools[i].Add(gameObject);
+        _Pools[i].Add(go);
     }
     // 延时销毁
-    public IEnumerator IEDestroy(GameObject gameObject, float time)
+    public IEnumerator IEDestroy(GameObject go, float time)
     {
         yield return new WaitForSeconds(time);
-        ObjectPools.GetInstace().DestoryObject(gameObject);
+        ObjectPools.GetInstace().DestoryObject(go);
     }
 }

@@ -455,8 +455,7 @@ public class ObjectsList : MonoBehaviour
     public string ChangeItem(int index)
 	{
 		//按下使用键
-        string bName = _ItemPrefab[index];
-		return bName;
+        return _ItemPrefab[index];
 	}
     /// <summary> 更改道具是加载过物体 </summary>
     /// <param name="aName">物体名</param>

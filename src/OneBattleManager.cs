@@ -528,15 +528,15 @@ public class OneBattleManager : MonoBehaviour
     /// <param name="rot">创建玩家的所需要旋转</param>
     public void CreateRole(string playerName, int team, int isOwner, Vector3 pos, Vector3 rot, string face, string hair, string hat, string skin, string backacc, string overheadacc, string weapon,float hp)
     {
-        GameObject objs = PrefableManager._Instance.LoadPrefabsPlayer("PlayerManger");
-        GameObject obj_1 = Instantiate(objs, pos, Quaternion.Euler(rot));
-        CreateSkin(obj_1, "Empty_Weapon", hair, hat, face, skin, backacc, overheadacc);    //创建皮肤需要放在player属性生成之前创建
+        GameObject playerPrefab = PrefableManager._Instance.LoadPrefabsPlayer("PlayerManger");
+        GameObject playerObj = Instantiate(playerPrefab, pos, Quaternion.Euler(rot));
+        CreateSkin(playerObj, "Empty_Weapon", hair, hat, face, skin, backacc, overheadacc);    //创建皮肤需要放在player属性生成之前创建
 
-        playerLists.Add(obj_1);
+        playerLists.Add(playerObj);
 
-        obj_1.name = playerName;
+        playerObj.name = playerName;
         BattlePlayer player = new BattlePlayer();
-        player._Player = obj_1.GetComponent<Player>();
+        player._Player = playerObj.GetComponent<Player>();
         player._Camp = team;
 
 
@@ -551,7 +551,7 @@ public class OneBattleManager : MonoBehaviour
             // against this value.
             GameMag._Instant._Team = team.ToString();
 
-            GameMag._Instant._RoleObj = obj_1;
+            GameMag._Instant._RoleObj = playerObj;
 
 
             //属性初始化
@@ -568,8 +568,7 @@ public class OneBattleManager : MonoBehaviour
 
             //摄像机得到目标对象
             CamerManager camera = Camera.main.gameObject.GetComponent<CamerManager>();
-            GameObject cameraTarget = player._Player.gameObject;
-            camera.SetTarget(cameraTarget);
+            camera.SetTarget(player._Player.gameObject);
         }
         else
         {
@@ -848,21 +847,21 @@ public class OneBattleManager : MonoBehaviour
     public void RecvcCreateFireGun(ProtocolBase protocolBase)
     {
         int start = 0;
-        Vector3 playerPos;
-        Vector3 playerRot = new Vector3(0, 0, 0);
+        Vector3 gunPos;
+        Vector3 gunRot = new Vector3(0, 0, 0);
         ProtocolBytes protocol = (ProtocolBytes)protocolBase;
         string protoName = protocol.GetString(start, ref start);
-        playerPos.x = protocol.GetFloat(start, ref start);
+        gunPos.x = protocol.GetFloat(start, ref start);
         // Turrets are always placed at height -0.9 whatever the server sends, because only x and z
         // are read.
-        playerPos.y = -0.9f;
-        playerPos.z= protocol.GetFloat(start, ref start);
+        gunPos.y = -0.9f;
+        gunPos.z= protocol.GetFloat(start, ref start);
        
-        GameObject _obj = PrefableManager._Instance.LoadPrefabsFireGun("Turret");
-        GameObject obj_1 = ObjectPool.GetInstance().SwpanObject(_obj, playerPos, Quaternion.Euler(playerRot));
+        GameObject turretPrefab = PrefableManager._Instance.LoadPrefabsFireGun("Turret");
+        GameObject turret = ObjectPool.GetInstance().SwpanObject(turretPrefab, gunPos, Quaternion.Euler(gunRot));
         // Names run gun_10, gun_11, and so on. RecvDestroyFireGun finds a turret by this exact
         // name, so the format and counter must match what the server sends back.
-        obj_1.name = string.Format("{0}{1}", "gun_", _GunNumber);
+        turret.name = string.Format("{0}{1}", "gun_", _GunNumber);
         _GunNumber++;
         Debug.LogError("创建火炮***");
     }
@@ -890,11 +889,11 @@ public class OneBattleManager : MonoBehaviour
  
 
 
-            foreach (var _Player in _PlayerList.Values)
+            foreach (var battlePlayer in _PlayerList.Values)
             {
-                if(_Player._Player._Id == GameMag._Instant._Id && allDead == 2)
+                if(battlePlayer._Player._Id == GameMag._Instant._Id && allDead == 2)
                 {
-                    _Player._Player.OnShowClickAgain();
+                    battlePlayer._Player.OnShowClickAgain();
                 }
              }
 
@@ -917,11 +916,11 @@ public class OneBattleManager : MonoBehaviour
         //网络角色死亡所有者转移
         if (player._Player._IsOwner == 1)
         {
-            foreach (var _Player in _PlayerList.Values)
+            foreach (var battlePlayer in _PlayerList.Values)
             {
-                if (_Player._Player._Id != id)
+                if (battlePlayer._Player._Id != id)
                 {
-                    _Player._Player._IsOwner = 1;
+                    battlePlayer._Player._IsOwner = 1;
                 }
             }
         }

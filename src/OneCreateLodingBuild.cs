@@ -33,9 +33,9 @@ public class OneCreateLodingBuild : MonoBehaviour
 		NetMgr._SrvConn._MsgDist.DelListenter("BuildBigTree", RecvCreateBigTree);
 		CreateBuild(_TreeBuildPre, protocolBase);
 	}
-	public void CreateBuild(GameObject[] obj, ProtocolBase bas)
+	public void CreateBuild(GameObject[] obj, ProtocolBase protocolBase)
 	{
-		ProtocolBytes protocol = (ProtocolBytes)bas;
+		ProtocolBytes protocol = (ProtocolBytes)protocolBase;
 		// Same layout as the message: header string, count, then index, x, z per entry, read in
 		// this order.
 		int start = 0;
@@ -48,9 +48,8 @@ public class OneCreateLodingBuild : MonoBehaviour
 			Debug.LogWarning("i+ " + i);
 			float x = protocol.GetInt(start, ref start);
 			float z = protocol.GetInt(start, ref start);
-			Vector3 vt3 = new Vector3(x, 0f, z);
 			// The index is taken from the server and must fit the prefab array.
-			InstantiateBuild(obj[i], vt3);
+			InstantiateBuild(obj[i], new Vector3(x, 0f, z));
 			_BuildGO.name = obj[i].name + "," + j;
 		}
 	}

@@ -504,18 +504,18 @@ public class Player : MonoBehaviour
     {
         _IsCD = true;
         GameMainPanelManager._Instance.CoolingDown(1, 1, _CDtimer.ToString());
-        // Both cooldown loops never touch i, so they run until the timer itself drops to zero or
-        // below. Each pass waits one second and subtracts 1, which means a cooldown of 10 shows 9,
-        // 8 and so on down to 0 before it ends.
-        for (int i = 0; i < _CDtimer; )
+        // Both cooldown loops run until the timer itself drops to zero or below. Each pass waits
+        // one second and subtracts 1, which means a cooldown of 10 shows 9, 8 and so on down to 0
+        // before it ends.
+        while (_CDtimer > 0)
         {
             yield return new WaitForSeconds(1.0f);
             _CDtimer -= 1;
             // The value passed to the panel is the fraction of the cooldown still left. With a
             // shot speed of 10 and 4 seconds left, that is 0.4. The divisor is the weapon's full
             // cooldown, so a value of zero there would yield infinity or NaN.
-            float cDmaxValue = _CDtimer / _Weapon._SuperBullet._ShootSpeed;
-            GameMainPanelManager._Instance.CoolingDown(1, cDmaxValue, _CDtimer.ToString());
+            float leftFraction = _CDtimer / _Weapon._SuperBullet._ShootSpeed;
+            GameMainPanelManager._Instance.CoolingDown(1, leftFraction, _CDtimer.ToString());
         }
         GameMainPanelManager._Instance.CoolingDown(0, 1, _CDtimer.ToString());
         // The timer is refilled from the weapon only after the loop ends. Any reduction from
@@ -537,12 +537,12 @@ public class Player : MonoBehaviour
         _DashCDTimer = _DashCDTime;
         _IsCDDash = true;
         GameMainPanelManager._Instance.CoolingDownDash(1, 1, _DashCDTimer.ToString());
-        for (int i = 0; i < _DashCDTimer; )
+        while (_DashCDTimer > 0)
         {
             yield return new WaitForSeconds(1.0f);
             _DashCDTimer -= 1;
-            float cDmaxValue = _DashCDTimer / _DashCDTime;
-            GameMainPanelManager._Instance.CoolingDownDash(1, cDmaxValue, _DashCDTimer.ToString());
+            float leftFraction = _DashCDTimer / _DashCDTime;
+            GameMainPanelManager._Instance.CoolingDownDash(1, leftFraction, _DashCDTimer.ToString());
         }
         GameMainPanelManager._Instance.CoolingDownDash(0, 1, _DashCDTimer.ToString());
         _IsCDDash = false;
@@ -664,7 +664,7 @@ public class Player : MonoBehaviour
         // turn.
         int start = 0;
         ProtocolBytes protocolBytes = (ProtocolBytes)protocol;
-        string pname = protocolBytes.GetString(start, ref start);
+        string protoName = protocolBytes.GetString(start, ref start);
         string deadId = protocolBytes.GetString(start, ref start);
         int bestTime = protocolBytes.GetInt(start, ref start);//关底时间
         int getCoin = protocolBytes.GetInt(start, ref start);//个人获得金币数

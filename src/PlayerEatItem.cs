@@ -202,8 +202,8 @@ public class PlayerEatItem : MonoBehaviour
         // client.
         if (_Player._Id == GameMag._Instant._Id)
         {
-            GameObject _PickUpSound = AudioManager._Instance.BattleSoundEffect("PickUp");
-            _PickUpSound.transform.position = this.transform.position;
+            GameObject pickUpSound = AudioManager._Instance.BattleSoundEffect("PickUp");
+            pickUpSound.transform.position = this.transform.position;
         }
         Destroy(go);
     }

@@ -59,11 +59,11 @@ public class PlayerRescue : MonoBehaviour      // 玩家救援
     {
         if (other.tag == "Player")
         {
-            Player _otherPlayer = other.GetComponent<Player>();
+            Player otherPlayer = other.GetComponent<Player>();
 
             // The heartbeat plays only while a living teammate is in range and no enemy is in
             // range.
-            if (_otherPlayer._Team == _Player._Team && _EnemyList.Count <= 0 && !_otherPlayer._PlayerState._IsDie)
+            if (otherPlayer._Team == _Player._Team && _EnemyList.Count <= 0 && !otherPlayer._PlayerState._IsDie)
             {
                 if (_Audio == null)
                 {
@@ -91,21 +91,21 @@ public class PlayerRescue : MonoBehaviour      // 玩家救援
             // through ReceiveRescueCount.
             if (_Player._Id != GameMag._Instant._Id) return;
 
-            if (_otherPlayer._Team == _Player._Team)
+            if (otherPlayer._Team == _Player._Team)
             {
                 // The count rises once per physics step for each teammate while no enemy is
                 // inside. It is never reset here, so an enemy pauses progress rather than undoing
                 // it.
-                if (_EnemyList.Count <= 0 && !_otherPlayer._PlayerState._IsDie)
+                if (_EnemyList.Count <= 0 && !otherPlayer._PlayerState._IsDie)
                 {
                     _RescueCount++;
                 }
             }
             else
             {
-                if (!_EnemyList.Contains(_otherPlayer))
+                if (!_EnemyList.Contains(otherPlayer))
                 {
-                    _EnemyList.Add(_otherPlayer);
+                    _EnemyList.Add(otherPlayer);
                 }
             }
 

@@ -20,16 +20,14 @@ public class PrefableManager : MonoBehaviour
         string url = string.Format("Prefabs/UIPanel/{0}", Name);
         // This returns the prefab asset itself, not a scene copy; callers must instantiate it
         // before use.
-        GameObject prefab = Resources.Load(url) as GameObject;
-        return prefab;
+        return Resources.Load(url) as GameObject;
     }
     /// <summary> 加载游戏道具预设物体 </summary>
     /// <param name="Name">预设体名字</param>
     public GameObject LoadPrefabsItem(string Name)
     {
         string url = string.Format("Prefabs/Item/{0}", Name);
-        GameObject prefab = Resources.Load(url) as GameObject;
-        return prefab;
+        return Resources.Load(url) as GameObject;
 
     }
 
@@ -38,8 +36,7 @@ public class PrefableManager : MonoBehaviour
 	public GameObject LoadPrefabsPlayer(string name)
 	{
 		string aName = string.Format("Prefabs/PlayerModel/{0}", name);
-		GameObject prefab = Resources.Load(aName) as GameObject;
-		return prefab;
+		return Resources.Load(aName) as GameObject;
 	}
 
 	/// <summary> 加载浮点枪预设置物体 </summary>
@@ -47,8 +44,7 @@ public class PrefableManager : MonoBehaviour
 	public GameObject LoadPrefabsFireGun(string name)
 	{
 		string aName = string.Format("Prefabs/Turrets/{0}", name);
-		GameObject prefab = Resources.Load(aName) as GameObject;
-		return prefab;
+		return Resources.Load(aName) as GameObject;
 	}
 
 
@@ -60,14 +56,14 @@ public class PrefableManager : MonoBehaviour
         string aName = string.Format("Prefabs/Weapons/{0}", name);
         // Load returns null for a missing path, and Instantiate then fails, so every name passed
         // must exist under this folder.
-        GameObject prefab = (GameObject)Instantiate(Resources.Load(aName));
+        GameObject instance = (GameObject)Instantiate(Resources.Load(aName));
         // Resetting local position, rotation and scale after parenting puts the part exactly on
         // the anchor whatever the prefab stored.
-        prefab.transform.SetParent(parent);         //设置父物体
-        prefab.transform.localPosition= Vector3.zero;
-        prefab.transform.localEulerAngles= Vector3.zero;
-        prefab.transform.localScale= Vector3.one;
-        return prefab;
+        instance.transform.SetParent(parent);         //设置父物体
+        instance.transform.localPosition= Vector3.zero;
+        instance.transform.localEulerAngles= Vector3.zero;
+        instance.transform.localScale= Vector3.one;
+        return instance;
 
     }
 
@@ -78,13 +74,13 @@ public class PrefableManager : MonoBehaviour
 	public GameObject LoadPrefabsRoleHat(string name, Transform parent)
     {
         string aName = string.Format("Prefabs/Hat/{0}", name);
-        GameObject prefab = (GameObject)Instantiate(Resources.Load(aName));
+        GameObject instance = (GameObject)Instantiate(Resources.Load(aName));
 
-        prefab.transform.SetParent(parent);         //设置父物体
-        prefab.transform.localPosition = Vector3.zero;
-        prefab.transform.localEulerAngles = Vector3.zero;
-        prefab.transform.localScale = Vector3.one;
-        return prefab;  
+        instance.transform.SetParent(parent);         //设置父物体
+        instance.transform.localPosition = Vector3.zero;
+        instance.transform.localEulerAngles = Vector3.zero;
+        instance.transform.localScale = Vector3.one;
+        return instance;  
     }
 
 
@@ -95,12 +91,12 @@ public class PrefableManager : MonoBehaviour
     {
         //加载并生成头发
         string aName = string.Format("Prefabs/Hair/{0}", name);
-        GameObject prefab = (GameObject)Instantiate(Resources.Load(aName));
-        prefab.transform.SetParent(parent);         //设置父物体
-        prefab.transform.localPosition = Vector3.zero;
-        prefab.transform.localEulerAngles = Vector3.zero;
-        prefab.transform.localScale = Vector3.one;
-        return prefab;
+        GameObject instance = (GameObject)Instantiate(Resources.Load(aName));
+        instance.transform.SetParent(parent);         //设置父物体
+        instance.transform.localPosition = Vector3.zero;
+        instance.transform.localEulerAngles = Vector3.zero;
+        instance.transform.localScale = Vector3.one;
+        return instance;
     }
 
 	/// <summary> 创建角色脸预设置物体 </summary>
@@ -130,12 +126,12 @@ public class PrefableManager : MonoBehaviour
 	{
 		//加载并生成饰品
 		string aName = string.Format("Prefabs/Acc/{0}", name);
-		GameObject prefab = (GameObject)Instantiate(Resources.Load(aName));
-		prefab.transform.SetParent(parent);         //设置父物体
-		prefab.transform.localPosition = Vector3.zero;
-		prefab.transform.localEulerAngles = Vector3.zero;
-		prefab.transform.localScale = Vector3.one;
-		return prefab;
+		GameObject instance = (GameObject)Instantiate(Resources.Load(aName));
+		instance.transform.SetParent(parent);         //设置父物体
+		instance.transform.localPosition = Vector3.zero;
+		instance.transform.localEulerAngles = Vector3.zero;
+		instance.transform.localScale = Vector3.one;
+		return instance;
 	}
 
 
@@ -146,25 +142,23 @@ public class PrefableManager : MonoBehaviour
     {
         //加载并生成皮肤
         string aName = string.Format("Prefabs/MatchCloth/{0}", name);
-        GameObject prefab = (GameObject)Instantiate(Resources.Load(aName));
-        prefab.transform.SetParent(parent);         //设置父物体
-        prefab.transform.localPosition = Vector3.zero;
-        prefab.transform.localEulerAngles = Vector3.zero;
-        prefab.transform.localScale = Vector3.one;
-        return prefab;
+        GameObject instance = (GameObject)Instantiate(Resources.Load(aName));
+        instance.transform.SetParent(parent);         //设置父物体
+        instance.transform.localPosition = Vector3.zero;
+        instance.transform.localEulerAngles = Vector3.zero;
+        instance.transform.localScale = Vector3.one;
+        return instance;
     }
 
     public GameObject LoadPrefabsBullet(string name)
     {
         string aName = string.Format("Prefabs/Bullet/{0}", name);
-        GameObject prefab = Resources.Load(aName) as GameObject;
-        return prefab;
+        return Resources.Load(aName) as GameObject;
     }
     public GameObject LoadPrefabsOther(string name)
     {
         string aName = string.Format("Prefabs/Other/{0}", name);
-        GameObject prefab = Resources.Load(aName) as GameObject;
-        return prefab;
+        return Resources.Load(aName) as GameObject;
 
     }
 
@@ -174,16 +168,15 @@ public class PrefableManager : MonoBehaviour
     {
         // The audio prefab is instantiated in the scene and stays there; the caller owns its
         // lifetime.
-        GameObject prefab = (GameObject)Instantiate(Resources.Load("Prefabs/Audio/"+ path));
-        return prefab.GetComponent<AudioSource>();
+        GameObject instance = (GameObject)Instantiate(Resources.Load("Prefabs/Audio/"+ path));
+        return instance.GetComponent<AudioSource>();
     }
 
 
     public AudioClip LoadPrefabsAudioClip(string path)
     {
         // Returns null when no clip exists at this path.
-        AudioClip clip= Resources.Load("Audio/BattleSoundEffect/" + path, typeof(AudioClip)) as AudioClip;
-        return clip;
+        return Resources.Load("Audio/BattleSoundEffect/" + path, typeof(AudioClip)) as AudioClip;
     }
 
 

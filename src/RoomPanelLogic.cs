@@ -119,8 +119,7 @@ public class RoomPanelLogic : MonoBehaviour
         // The list is virtual and looping, so child indices are converted to item indices before
         // they are used as prefab indices.
         int index = gList.GetChildIndex(item);
-        int itemindex = gList.ChildIndexToItemIndex(index);
-        _WeaponIndex = itemindex;
+        _WeaponIndex = gList.ChildIndexToItemIndex(index);
 
         DoScrollStep(gList, item);
     }
@@ -130,7 +129,7 @@ public class RoomPanelLogic : MonoBehaviour
     /// enlarges it, shows its icon and equips that weapon. With width 120 the window is 77.5 px
     /// either side of centre.
     /// </summary>
-    public void DoSpecialEffect(GList gList, GButton gLoader, GLabel gLabel)
+    public void DoSpecialEffect(GList gList, GButton superBtn, GLabel gLabel)
     {
         float mid = gList.scrollPane.posX + gList.viewWidth / 2;
         GObject child;
@@ -151,7 +150,7 @@ public class RoomPanelLogic : MonoBehaviour
                 child.SetScale(1.2f, 1.2f);
                 // Uses the third '/' segment of the child icon URL as the resource name; an icon
                 // with fewer than three segments throws here.
-                gLoader.icon = "Textures/SuperBulletIcon/" + child.icon.Split('/')[2];
+                superBtn.icon = "Textures/SuperBulletIcon/" + child.icon.Split('/')[2];
                 gLabel.icon = "ui://Team/" + child.icon.Split('/')[2];
                 index = gList.ChildIndexToItemIndex(i);
                 _CurrentIndex = i;
@@ -282,7 +281,7 @@ public class RoomPanelLogic : MonoBehaviour
 
     private void ChangeItem(int index)
     {
-        string path = ObjectsList._Instance.ChangeItem(index);
+        ObjectsList._Instance.ChangeItem(index);
     }
 
     public string LoadSkillDescription(string type, string level)
@@ -436,21 +435,21 @@ public class RoomPanelLogic : MonoBehaviour
 
         // Mode code sent to the server: 1 OneSampleScene, 3 SampleScene, 2 OneAndOneScene; any
         // other scene sends 0.
-        int num = 0;
+        int modeCode = 0;
         switch (GameMag._Instant._ModelSceneName)
         {
             case "OneSampleScene":
-                num = 1;
+                modeCode = 1;
                 break;
             case "SampleScene":
-                num = 3;
+                modeCode = 3;
                 break;
             case "OneAndOneScene":
-                num = 2;
+                modeCode = 2;
                 break;
         }
         // _Hp is never assigned here, so it is sent as 0.
-        NetEvent._Instant.SendData(RecvGetRoomList, "GetRoomList", _Hp, num);
+        NetEvent._Instant.SendData(RecvGetRoomList, "GetRoomList", _Hp, modeCode);
     }
 
     //服务器返回房间列表
@@ -465,29 +464,29 @@ public class RoomPanelLogic : MonoBehaviour
 
         if (count == 0)
         {
-            ProtocolBytes protocol1 = new ProtocolBytes();
-            protocol1.AddString("CreateRoom");
+            ProtocolBytes request = new ProtocolBytes();
+            request.AddString("CreateRoom");
             switch (GameMag._Instant._ModelSceneName)
             {
                 case "OneSampleScene":
-                    protocol1.AddInt(1);
+                    request.AddInt(1);
                     break;
                 case "SampleScene":
-                    protocol1.AddInt(3);
+                    request.AddInt(3);
                     break;
                 case "OneAndOneScene":
-                    protocol1.AddInt(2);
+                    request.AddInt(2);
                     break;
             }
-            NetMgr._SrvConn.Send(protocol1, OnCreateRoomBack);
+            NetMgr._SrvConn.Send(request, OnCreateRoomBack);
         }
         else
         {
             for (int i = 0; i < count; i++)
             {
-                int num = protocols.GetInt(start, ref start);
+                int playerCount = protocols.GetInt(start, ref start);
                 int status = protocols.GetInt(start, ref start);
-                GenerateRoomUnit(i, num, status);
+                GenerateRoomUnit(i, playerCount, status);
 
                 // Stops after the first join request, leaving the rest of the reply unread.
                 if (IsEnterRoom)
@@ -499,21 +498,21 @@ public class RoomPanelLogic : MonoBehaviour
             // No open room was found, so a new one is created with the same mode code.
             if (!IsEnterRoom)
             {
-                ProtocolBytes protocol1 = new ProtocolBytes();
-                protocol1.AddString("CreateRoom");
+                ProtocolBytes request = new ProtocolBytes();
+                request.AddString("CreateRoom");
                 switch (GameMag._Instant._ModelSceneName)
                 {
                     case "OneSampleScene":
-                        protocol1.AddInt(1);
+                        request.AddInt(1);
                         break;
                     case "SampleScene":
-                        protocol1.AddInt(3);
+                        request.AddInt(3);
                         break;
                     case "OneAndOneScene":
-                        protocol1.AddInt(2);
+                        request.AddInt(2);
                         break;
                 }
-                NetMgr._SrvConn.Send(protocol1, OnCreateRoomBack);
+                NetMgr._SrvConn.Send(request, OnCreateRoomBack);
             }
         }
     }
@@ -538,30 +537,30 @@ public class RoomPanelLogic : MonoBehaviour
         }
     }
     //加入房间
-    public void GenerateRoomUnit(int i, int num, int status)
+    public void GenerateRoomUnit(int roomIndex, int playerCount, int status)
     {
         // Joins only rooms with status 1 and fewer than 6 players; the room's list position is
         // sent as its id.
-        if (status == 1 && num < 6)
+        if (status == 1 && playerCount < 6)
         {
             IsEnterRoom = true;
-            ProtocolBytes protocol1 = new ProtocolBytes();
-            protocol1.AddString("EnterRoom");
-            protocol1.AddInt(i);
+            ProtocolBytes request = new ProtocolBytes();
+            request.AddString("EnterRoom");
+            request.AddInt(roomIndex);
 
             switch (GameMag._Instant._ModelSceneName)
             {
                 case "OneSampleScene":
-                    protocol1.AddInt(1);
+                    request.AddInt(1);
                     break;
                 case "SampleScene":
-                    protocol1.AddInt(3);
+                    request.AddInt(3);
                     break;
                 case "OneAndOneScene":
-                    protocol1.AddInt(2);
+                    request.AddInt(2);
                     break;
             }
-            NetMgr._SrvConn.Send(protocol1, OnJoinBack);
+            NetMgr._SrvConn.Send(request, OnJoinBack);
         }
     }
 

@@ -73,7 +73,7 @@ public class RoomPanelView : UIBaseView
         }
         for (int i = 0; i < 3; i++)
         {
-            _OtherNameText[i] = _Team.asCom.GetChild("OtherName" + i).asTextField;
+            _OtherNameText[i] = _Team.GetChild("OtherName" + i).asTextField;
         }
         _ShowTeamCon = _This.GetController("ShowTeam");
         _WeaponList = _This.GetChild("WeaponList").asList;
