@@ -3,14 +3,14 @@ using System.Globalization;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>B1-B11 and T1 through the game processes as players play them, in the team battles (weapon list
+/// <summary>The team battles and the tutorial through the game processes as players play them (weapon list
 /// 0 AWP, 2 Archer, 3 ChickenPan; 1v1: team 1 starts at (-18, 0), team 2 at (18, 0)).</summary>
 public class BattleJobTests
 {
     const int AWP = 0, Archer = 2, ChickenPan = 3;
 
     [Fact]
-    public void B1_TheBattleStartsWithBothPlayersTheirWeaponsHeadsAndTheMap()
+    public void TheBattleStartsWithBothPlayersTheirWeaponsHeadsAndTheMap()
     {
         using var run = new GameRun();
         var c = run.Battle(1, ("alice", AWP), ("bob", ChickenPan));
@@ -33,7 +33,7 @@ public class BattleJobTests
     }
 
     [Fact]
-    public void B2_TheStickAndTheKeysMoveThePlayerOnBothScreens()
+    public void TheStickAndTheKeysMoveThePlayerOnBothScreens()
     {
         using var run = new GameRun();
         var c = run.Battle(1, ("alice", AWP), ("bob", AWP));
@@ -49,7 +49,7 @@ public class BattleJobTests
     }
 
     [Fact]
-    public void B3_ShotsFellATreeOnBothScreensAndAHitLowersTheTargetsHp()
+    public void ShotsFellATreeOnBothScreensAndAHitLowersTheTargetsHp()
     {
         using var run = new GameRun();
         var c = run.Battle(1, ("alice", Archer), ("bob", AWP));
@@ -64,7 +64,7 @@ public class BattleJobTests
     }
 
     [Fact]
-    public void B4_ABulletPassingCloseByTipsAGrazeAndCutsTheSuperCooldown()
+    public void ABulletPassingCloseByTipsAGrazeAndCutsTheSuperCooldown()
     {
         using var run = new GameRun();
         var c = run.Battle(1, ("alice", Archer), ("bob", ChickenPan));
@@ -81,7 +81,7 @@ public class BattleJobTests
     }
 
     [Fact]
-    public void B5_TheSuperShotAfterItsCooldownHitsTheAimPointAndCoolsDownAgain()
+    public void TheSuperShotAfterItsCooldownHitsTheAimPointAndCoolsDownAgain()
     {
         using var run = new GameRun();
         var c = run.Battle(1, ("alice", Archer), ("bob", AWP));
@@ -98,7 +98,7 @@ public class BattleJobTests
     }
 
     [Fact]
-    public void B6_TheDashButtonDashesThenCountsItsCooldown()
+    public void TheDashButtonDashesThenCountsItsCooldown()
     {
         using var run = new GameRun();
         var a = run.Battle(3, ("alice", AWP))[0];
@@ -110,7 +110,7 @@ public class BattleJobTests
     }
 
     [Fact]
-    public void B8_AFallenPlayerIsRevivedByATeammateStandingBy()
+    public void AFallenPlayerIsRevivedByATeammateStandingBy()
     {
         using var run = new GameRun();
         var c = run.Battle(3, ("alice", AWP), ("bob", AWP), ("carol", AWP));
@@ -130,7 +130,7 @@ public class BattleJobTests
     }
 
     [Fact]
-    public void B9_TheWinnerAndTheLoserSeeTheirResultAndTheLoserLeavesToTheMenu()
+    public void TheWinnerAndTheLoserSeeTheirResultAndTheLoserLeavesToTheMenu()
     {
         using var run = new GameRun();
         var c = run.Battle(1, ("alice", AWP), ("bob", Archer));
@@ -153,7 +153,7 @@ public class BattleJobTests
     }
 
     [Fact]
-    public void B10_TheHudCountsTheClockAndCooldownsAndTheMinimapShowsPointersAndTheDead()
+    public void TheHudCountsTheClockAndCooldownsAndTheMinimapShowsPointersAndTheDead()
     {
         using var run = new GameRun();
         var c = run.Battle(1, ("alice", AWP), ("bob", Archer));
@@ -173,7 +173,7 @@ public class BattleJobTests
     }
 
     [Fact]
-    public void B11_KeypadKeysChangeTheBulletLevelAndCutTheSuperCooldown()
+    public void KeypadKeysChangeTheBulletLevelAndCutTheSuperCooldown()
     {
         using var run = new GameRun();
         var c = run.Battle(1, ("alice", AWP), ("bob", Archer));
@@ -193,7 +193,7 @@ public class BattleJobTests
     }
 
     [Fact]
-    public void T1_TheTutorialOpensFromTheMenuAndItsOptionsLeadBack()
+    public void TheTutorialOpensFromTheMenuAndItsOptionsLeadBack()
     {
         using var run = new GameRun();
         var a = run.LogIn("alice");

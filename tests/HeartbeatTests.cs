@@ -5,12 +5,12 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-/// <summary>N1's heartbeat: the connection sends one every 30 s of game time, through Connection.Update.</summary>
+/// <summary>The heartbeat: the connection sends one every 30 s of game time, through Connection.Update.</summary>
 [Collection("Engine")]
 public class HeartbeatTests
 {
     [Fact]
-    public void N1_AHeartbeatGoesOutEveryThirtySeconds()
+    public void AHeartbeatGoesOutEveryThirtySeconds()
     {
         Engine.Reset();
         var listener = new TcpListener(IPAddress.Loopback, 0);

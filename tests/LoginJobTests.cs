@@ -1,11 +1,11 @@
 using System.Threading;
 using Xunit;
 
-/// <summary>L1-L5 and N1's heartbeat through the game as a player starts it.</summary>
+/// <summary>Log-in, register, the saved fields, the pages and the version check through the game as a player starts it.</summary>
 public class LoginJobTests
 {
     [Fact]
-    public void L1_LogInShowsTheMenuWithTheNameAndRefusesAWrongPassword()
+    public void LogInShowsTheMenuWithTheNameAndRefusesAWrongPassword()
     {
         using var run = new GameRun();
         run.LogIn("alice").Do("quit");
@@ -20,7 +20,7 @@ public class LoginJobTests
     }
 
     [Fact]
-    public void L1_LogInWithoutAServerTipsThatTheConnectionFailed()
+    public void LogInWithoutAServerTipsThatTheConnectionFailed()
     {
         using var run = new GameRun(start: false);
         var c = run.Start("nobody");
@@ -29,7 +29,7 @@ public class LoginJobTests
     }
 
     [Fact]
-    public void L2_RegisterChecksTheFieldsThenRefusesATakenName()
+    public void RegisterChecksTheFieldsThenRefusesATakenName()
     {
         using var run = new GameRun();
         var c = run.Start("bob");
@@ -43,7 +43,7 @@ public class LoginJobTests
     }
 
     [Fact]
-    public void L3_StartingAgainFillsInTheSavedNameAndPassword()
+    public void StartingAgainFillsInTheSavedNameAndPassword()
     {
         using var run = new GameRun();
         var first = run.LogIn("carol");
@@ -55,7 +55,7 @@ public class LoginJobTests
     }
 
     [Fact]
-    public void L4_ThePageButtonsTurnThePagesAndQuitEndsTheGame()
+    public void ThePageButtonsTurnThePagesAndQuitEndsTheGame()
     {
         using var run = new GameRun();
         var c = run.Start("dan");
@@ -70,7 +70,7 @@ public class LoginJobTests
     }
 
     [Fact]
-    public void L5_AnotherClientVersionShowsTheVersionPage()
+    public void AnotherClientVersionShowsTheVersionPage()
     {
         using var run = new GameRun(version: 0.2f);
         var c = run.Start("eve");

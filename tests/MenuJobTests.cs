@@ -1,13 +1,13 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>M1-M5 (main menu, dressing room, options) and R1-R5 (room panel) through the game as a player runs it.</summary>
+/// <summary>The main menu, dressing room, options and room panel through the game as a player runs it.</summary>
 public class MenuJobTests
 {
     static string Preview(string screen) => Regex.Match(screen, "preview Player0 .*").Value;
 
     [Fact]
-    public void M1_AModeOpensTheRoomPanelWithThePreviewDressedByTheServer()
+    public void AModeOpensTheRoomPanelWithThePreviewDressedByTheServer()
     {
         using var run = new GameRun();
         var c = run.LogIn("amy");
@@ -24,7 +24,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void M2_TheDressingRoomChangesThePreviewAndReturnsToTheMenu()
+    public void TheDressingRoomChangesThePreviewAndReturnsToTheMenu()
     {
         using var run = new GameRun();
         var c = run.LogIn("ben");
@@ -46,7 +46,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void M3_OptionsSetTheVolumeAndClose()
+    public void OptionsSetTheVolumeAndClose()
     {
         using var run = new GameRun();
         var c = run.LogIn("cat");
@@ -61,7 +61,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void M4_DraggingOnTheLeftTurnsThePreview()
+    public void DraggingOnTheLeftTurnsThePreview()
     {
         using var run = new GameRun();
         var c = run.LogIn("dot");
@@ -72,7 +72,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void M5_MenuMusicInMenusBattleMusicInBattlesAndAClickSound()
+    public void MenuMusicInMenusBattleMusicInBattlesAndAClickSound()
     {
         using var run = new GameRun();
         var c = run.LogIn("fay");
@@ -85,7 +85,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void R1_TheCentredWeaponGoesOnThePreview()
+    public void TheCentredWeaponGoesOnThePreview()
     {
         using var run = new GameRun();
         var c = run.LogIn("gus");
@@ -103,7 +103,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void R2_TouchingALevelShowsThatWeaponsSkillText()
+    public void TouchingALevelShowsThatWeaponsSkillText()
     {
         using var run = new GameRun();
         var c = run.LogIn("hal");
@@ -117,7 +117,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void R3_ThePartButtonsDressThePreview()
+    public void ThePartButtonsDressThePreview()
     {
         using var run = new GameRun();
         var c = run.LogIn("ida");
@@ -128,7 +128,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void R4_TwoPlayersMeetInARoomAndTheBattleLoads()
+    public void TwoPlayersMeetInARoomAndTheBattleLoads()
     {
         using var run = new GameRun();
         var a = run.LogIn("jon");
@@ -144,7 +144,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void R5_LeavingTheRoomShowsTheMenuAndTheServerDropsThePlayer()
+    public void LeavingTheRoomShowsTheMenuAndTheServerDropsThePlayer()
     {
         using var run = new GameRun();
         var a = run.LogIn("lea");

@@ -285,7 +285,7 @@ public class RuleTests
     // ---- PlayerEatItem ----
 
     [Fact]
-    public void B7_ItemsLevelUpSpeedUpOrFillTheSlotThatTheItemButtonUses()
+    public void ItemsLevelUpSpeedUpOrFillTheSlotThatTheItemButtonUses()
     {
         using var game = Begin("OneAndOneScene");
         var p = Spawn("me", "AWP");

@@ -3,12 +3,12 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>S1-S3 through two game processes in the survival battle (OneSampleScene: both players carry
+/// <summary>The survival battle through two game processes in the survival battle (OneSampleScene: both players carry
 /// Empty_Weapon and start at (-18, 0) and (18, 0); only the server's turrets deal damage).</summary>
 public class SurvivalJobTests
 {
     [Fact]
-    public void S1_BothStartUnarmedAndTurretsComeShootAndGoDown()
+    public void BothStartUnarmedAndTurretsComeShootAndGoDown()
     {
         using var run = new GameRun();
         run.Server.WaveSeconds = 2; // turret waves come quickly and go down soon
@@ -33,7 +33,7 @@ public class SurvivalJobTests
     }
 
     [Fact]
-    public void S2_PlayersThatBumpArePushedApartOnBothScreens()
+    public void PlayersThatBumpArePushedApartOnBothScreens()
     {
         using var run = new GameRun();
         var c = run.Battle(2, ("alice", 0), ("bob", 0));
@@ -50,7 +50,7 @@ public class SurvivalJobTests
     }
 
     [Fact]
-    public void S3_WhenBothHaveFallenTheEndPanelRestartsTheRunAndOptionsLeave()
+    public void WhenBothHaveFallenTheEndPanelRestartsTheRunAndOptionsLeave()
     {
         using var run = new GameRun();
         run.Server.WaveSeconds = 2;

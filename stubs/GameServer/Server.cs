@@ -1,5 +1,5 @@
 // Stand-in for the game's server: a plain TCP server on 127.0.0.1 that keeps accounts, outfits, rooms and
-// battles in memory and answers the client scripts' messages as shared/PROTOCOL.md describes. A frame is an
+// battles in memory and answers the client scripts' messages. A frame is an
 // Int32 body length then the body; the body is fields in order (string: Int32 byte count + UTF-8, int and
 // float: 4 bytes each, all via BitConverter), the first being the message name. One log line per message
 // in ("<-") and out ("->") on standard output.
