@@ -101,7 +101,7 @@ public class MKBSuperBullet : MonoBehaviour {
 
     }
     /// <summary>
-    /// Picks the side (side = +1 or -1) to throw the player toward, based on where the strike met
+    /// Picks the side (+1 or -1) to throw the player toward, based on where the strike met
     /// them and which side of ComParePos the strike sits on.
     /// </summary>
     private void JudeCollisionPoint(Player beAttackPlayer, Transform thisTrans)
